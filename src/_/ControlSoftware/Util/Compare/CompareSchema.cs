@@ -1,0 +1,12 @@
+namespace QuataTro.Util.Compare
+{
+	public enum CompareState
+	{
+		ElementOK = 0,
+		NewElement,
+		RemovedElement,
+		ChangedElement,
+		IgnoreElement,
+		FlagElement
+	}
+}

@@ -1,0 +1,14 @@
+using QuataTro.InternalInterfaces;
+using Microsoft.Win32;
+
+
+namespace QuataTro.Util
+{
+	public enum UpgradableItemType
+	{
+		MarkVIeDevice,
+		MarkVIeSDevice,
+		IOModule,
+		UnKnown
+	}
+}
