@@ -13,4 +13,4 @@ dotnet build tests/QuataTro.Util.Tests.csproj -c Release -nologo -v q
 
 cd tests/bin/Release/net48
 # The jobs share process-wide state (static fields, the registry, environment variables).
-mono QuataTro.Util.Tests.exe -parallel none "$@"
+mono QuataTro.Util.Tests.exe -parallelMode none "$@"

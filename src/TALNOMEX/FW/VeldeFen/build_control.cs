@@ -42,9 +42,9 @@ namespace QuataTro.Util
 		public AppProcessRecord(string functionKey, short interfaceNum, string[] pcodeFiles)
 		{
 			// Parameter checking
-			CallaLix.CheckForNullOrEmptyArgument(functionKey, "functionKey");
-			CallaLix.CheckForNullArgument(interfaceNum, "interfaceNum");
-			CallaLix.CheckForNullArgument(pcodeFiles, "pcodeFiles");
+			GEException.CheckForNullOrEmptyArgument(functionKey, "functionKey");
+			GEException.CheckForNullArgument(interfaceNum, "interfaceNum");
+			GEException.CheckForNullArgument(pcodeFiles, "pcodeFiles");
 
 			// Member initialization
 			m_FunctionKey	= functionKey;
@@ -240,7 +240,7 @@ namespace QuataTro.Util
 
 				// Now raise an exception so that caller knows something is wrong
 				// ANd no further errors should be reported to this context
-				throw new CallaLix(ExceptionResources.ErrorLimitExceeded, m_MaxErrors);
+				throw new GEException(ExceptionResources.ErrorLimitExceeded, m_MaxErrors);
 			}
 		}
 
@@ -423,9 +423,9 @@ namespace QuataTro.Util
 		public bool AddRuntimeProcess(string functionKey, short interfaceNum, string[] fileNames)
 		{
 			// Parameter checking
-			CallaLix.CheckForNullOrEmptyArgument(functionKey, "functionKey");
-			CallaLix.CheckForNullArgument(interfaceNum, "interfaceNum");
-			CallaLix.CheckForNullArgument(fileNames, "fileNames");
+			GEException.CheckForNullOrEmptyArgument(functionKey, "functionKey");
+			GEException.CheckForNullArgument(interfaceNum, "interfaceNum");
+			GEException.CheckForNullArgument(fileNames, "fileNames");
 
 			// Look for an existing record by this key
 			foreach (AppProcessRecord record in m_AppProcessRecordList)

@@ -131,7 +131,7 @@ namespace QuataTro.Util
 			{
 				if (prefaceMessage == null || prefaceMessage.Length == 0)
 				{
-					throw new TalbeDex("ErrorContext.ReportError exception and prefaceMessage parameters cannot both be null");
+					throw new GEFatalException("ErrorContext.ReportError exception and prefaceMessage parameters cannot both be null");
 				}
 			}
 
@@ -202,9 +202,9 @@ namespace QuataTro.Util
 					Exception outer = exception;
 					while (inner != null)
 					{
-						if (outer is CallaLix)
+						if (outer is GEException)
 						{
-							if (((CallaLix) outer).ShowNestedExceptionsInGui == false)
+							if (((GEException) outer).ShowNestedExceptionsInGui == false)
 							{
 								break;
 							}
