@@ -28,7 +28,7 @@ namespace QuataTro.Util
             bool isIntoductoryDefinition = false;
             foreach (char aChar in value)
             {
-                if (Char.IsWhiteSpace(aChar))
+                if (Char.IsWhiteSpace(aChar) && value.IndexOf('\"') < 0)
                 {
                     isIntoductoryDefinition = true;
                     break;

@@ -194,7 +194,7 @@ namespace QuataTro.Util
 				writer.Write ("\"{0}\"",noteString);
 			} else {
 				foreach (string langCode in m_Note.Keys) {
-					string tfLangCode= ConvertTwoLetterISOToLangCode(langCode);
+					string tfLangCode= langCode.Length == 1 ? langCode.ToUpperInvariant() : ConvertTwoLetterISOToLangCode(langCode);
 					string noteString= m_Note[langCode];
 					writer.Write ("{0}{{\"{1}\"}}",tfLangCode, noteString);
 				}
@@ -503,6 +503,7 @@ namespace QuataTro.Util
 					} else if (ch == '"') {
 						input.Read();
 						name.Append('\"');
+						continue;
 					} else {
 						input.Position= savedPosition;
 					}

@@ -1,6 +1,5 @@
 using System.Collections;
 using QuataTro.Automation;
-using QuataTro.Interfaces;
 using System.Collections.Specialized;
 using System.Collections.Generic;
 
