@@ -10,6 +10,7 @@ if ! command -v mono >/dev/null 2>&1; then
 fi
 
 dotnet build tests/QuataTro.Util.Tests.csproj -c Release -nologo -v q
+dotnet build examples/TreeFileExample.csproj -c Release -nologo -v q
 
 cd tests/bin/Release/net48
 # The jobs share process-wide state (static fields, the registry, environment variables).
