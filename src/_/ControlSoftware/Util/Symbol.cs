@@ -1,6 +1,5 @@
 using System;
 using QuataTro.Automation;
-using QuataTro.InternalInterfaces;
 
 namespace QuataTro.Util
 {

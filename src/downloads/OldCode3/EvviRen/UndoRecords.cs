@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using QuataTro.Automation;
-using QuataTro.InternalInterfaces;
 
-using QuataTro.AutomationInterfaces;
-using QuataTro.CommonInterfaces;
 namespace QuataTro.Util
 {
   public class UndoRecord_GenericDictionaryAdd<TargetKey, TargetType> : IUndoRecord
