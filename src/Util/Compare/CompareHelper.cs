@@ -10,7 +10,6 @@ using QuataTro.Automation;
 
 namespace QuataTro.Util.Compare
 {
-    public delegate object CompareGetter(object myContextArg);
 
     public class CompareHelper
     {

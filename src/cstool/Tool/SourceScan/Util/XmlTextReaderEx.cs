@@ -124,7 +124,7 @@ namespace QuataTro.Util
             }
             catch (Exception e)
             {
-                ReportAttributeParseException(m_CurAttrName, typeof(ulong), e);
+                ReportAttributeParseException(m_CurAttrName, typeof(DataType), e);
             }
 
             return dt;

@@ -121,7 +121,7 @@ namespace QuataTro.Util
                bool autoBackup = false;
                try
                {
-                 autoBackup = (bool)Global.Values["Application\\System\\AutoBackup"];
+                 autoBackup = (bool)ToolboxGlobal.Values["Application\\System\\AutoBackup"];
                }
                catch (GEException e)
                {

@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Specialized;
 using QuataTro.Automation;
-using QuataTro.Interfaces;
 using QuataTro.Util;
-using QuataTro.Automation.Productivity;
 
 namespace QuataTro.Util.Compare
 {

@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using QuataTro.Automation;
-using QuataTro.Interfaces;
 using QuataTro.Util;
-using QuataTro.Automation.Productivity;
 
 namespace QuataTro.Util.Compare
 {
