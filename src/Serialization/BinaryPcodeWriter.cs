@@ -3,7 +3,6 @@ using System.Text;
 
 using QuataTro.Automation;
 using QuataTro.InternalInterfaces;
-using QuataTro.Config.ProductDef;
 
 
 namespace QuataTro.Util

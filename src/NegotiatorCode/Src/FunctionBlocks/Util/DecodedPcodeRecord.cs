@@ -4,7 +4,6 @@ using System.Text;
 using System.Collections.Specialized;
 using System.Net;
 using QuataTro.Automation;
-using QuataTro.Config.ProductDef;
 using QuataTro.InternalInterfaces;
 
 namespace QuataTro.Util
@@ -487,11 +486,15 @@ namespace QuataTro.Util
             // Get the hex data and add it to the hex data field
             StringBuilder hex = new StringBuilder(32);
 
+            long startPosition = m_Reader.Position;
             String datavalue = m_Reader.ReadString();
             m_FormattedValues.Add(datavalue);
-            for (int i = 0; i < datavalue.Length; i++)
+            long endPosition = m_Reader.Position;
+            m_Reader.Position = startPosition;
+            byte[] rawBytes = m_Reader.ReadBytes((int)(endPosition - startPosition));
+            for (int i = 0; i < rawBytes.Length; i++)
             {
-                hex.Append(((byte)(datavalue[i])).ToString("X2"));
+                hex.Append(rawBytes[i].ToString("X2"));
                 hex.Append(" ");
             }
             m_HexBytes.Add(hex.ToString());
