@@ -440,7 +440,7 @@ namespace Ixvevo.San.SanXpert
                     }
                     else
                     {
-                        return strDir + @"\";
+                        return strDir + Path.DirectorySeparatorChar;
                     }
                 }
             }
@@ -449,7 +449,7 @@ namespace Ixvevo.San.SanXpert
                 // Exception means it's not a valid path, fall 
                 //  thru to take the default
             }
-            return (Environment.GetFolderPath(Environment.SpecialFolder.Personal) + @"\");
+            return (Environment.GetFolderPath(Environment.SpecialFolder.Personal) + Path.DirectorySeparatorChar);
         }
 
         /// <summary>

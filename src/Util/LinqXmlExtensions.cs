@@ -28,7 +28,7 @@ namespace Ixvevo.San.SanXpert.Util
                     TraceMonitor.GeneralSwitch.TraceError,
                     String.Format("Attribute '{0}' in element '{1}' was not a string: {2}",
                         name ?? "<NULL>",
-                        node == null ? "<UNKNOWN>" : node.Name ?? "<NULL>",
+                        node == null ? (object)"<UNKNOWN>" : node.Name ?? "<NULL>",
                         node == null ? String.Empty : node.ToString()));
 
                 strAttribute = null;

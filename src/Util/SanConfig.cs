@@ -221,7 +221,7 @@ namespace Ixvevo.San.SanXpert
                 String strPath = hMetricKey.GetValue("Root") as String;
 
                 int iLength = strPath.Length;
-                if (strPath[iLength - 1] == '\\')
+                if (strPath[iLength - 1] == Path.DirectorySeparatorChar)
                     strPath = strPath.Substring(0, iLength - 1);
 
                 strSanXpert = strPath;
@@ -229,9 +229,9 @@ namespace Ixvevo.San.SanXpert
             catch { }
             // if that failed, go with the default. 
             m_strSanXpertRootDir = strSanXpert;
-            m_strSanSchemaFile = strSanXpert + Path.DirectorySeparatorChar + @"Schemas\SANXml.xsd";
+            m_strSanSchemaFile = Path.Combine(strSanXpert, "Schemas", "SANXml.xsd");
 
-            m_strCISchemaFile = strSanXpert + Path.DirectorySeparatorChar + @"Schemas\CustomerInfo.xsd";
+            m_strCISchemaFile = Path.Combine(strSanXpert, "Schemas", "CustomerInfo.xsd");
 
             #endregion locate Sanxpert install
 
@@ -252,8 +252,8 @@ namespace Ixvevo.San.SanXpert
             m_strConsAutoAddDir = m_strConsReportsDir + Path.DirectorySeparatorChar + @"Design Auto Add";
             m_strConsEmptyRepsDir = m_strConsReportsDir + Path.DirectorySeparatorChar + @"Empty Reports" + Path.DirectorySeparatorChar;
 
-            m_strLogFileRel = @"log\SANXpert.log";
-            m_strMetricsFileRel = @"log\SANXpertMetrics.xml";
+            m_strLogFileRel = Path.Combine("log", "SANXpert.log");
+            m_strMetricsFileRel = Path.Combine("log", "SANXpertMetrics.xml");
 
             m_strDevReportsDir = m_strReportsResourceDir + Path.DirectorySeparatorChar + DevReportsDirName;
             m_strDevTemplatesDir = m_strDevReportsDir + Path.DirectorySeparatorChar + DevTemplatesDirName;

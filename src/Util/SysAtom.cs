@@ -23,7 +23,7 @@ namespace Ixvevo.San.SanXpert
             try
             {
                 String strValue = GetValue(key, defValue ? RegistryAtom.trueStr : RegistryAtom.falseStr);
-                strValue.Trim();
+                strValue = strValue.Trim();
 
                 bRet = strValue == trueStr ||
                         strValue == "1";

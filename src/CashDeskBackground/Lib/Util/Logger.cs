@@ -5,11 +5,11 @@ using System.Xml;
 public class Logger
 {
     private static Logger instance = null;
-    private static string LORRILIA_LOG_BASE_PATH = Environment.GetEnvironmentVariable("APPDATA") + @"\LSC\Local Store";
+    private static string LORRILIA_LOG_BASE_PATH = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "LSC", "Local Store");
     private static string LORRILIA_LOG_FOLDER = @"log";
     private static string LORRILIA_LOG_EXTENSION = ".log";
     private static string LORRILIA_LOG_NAME_FORMAT = "yyyy-MM-dd";
-    private static string LORRILIA_LOG_MESSAGE_FORMAT = "yyyy/MM/dd HH:mm:ss:ms";
+    private static string LORRILIA_LOG_MESSAGE_FORMAT = "yyyy/MM/dd HH:mm:ss:fff";
     private static string LORRILIA_LOG_PREFIX = "[BACK]";
 
     
@@ -65,13 +65,13 @@ public class Logger
                     Directory.CreateDirectory(LORRILIA_LOG_BASE_PATH);
                 }
 
-                if (!Directory.Exists(LORRILIA_LOG_BASE_PATH + @"\" + LORRILIA_LOG_FOLDER))
+                if (!Directory.Exists(Path.Combine(LORRILIA_LOG_BASE_PATH, LORRILIA_LOG_FOLDER)))
                 {
-                    Directory.CreateDirectory(LORRILIA_LOG_BASE_PATH + @"\" + LORRILIA_LOG_FOLDER);
+                    Directory.CreateDirectory(Path.Combine(LORRILIA_LOG_BASE_PATH, LORRILIA_LOG_FOLDER));
                 }
 
                 //Verify if the the file exist to create it
-                string logFile = (LORRILIA_LOG_BASE_PATH + @"\" + LORRILIA_LOG_FOLDER + @"\" + Util.GetFormattedDate(DateTime.Now, LORRILIA_LOG_NAME_FORMAT) + LORRILIA_LOG_EXTENSION).Replace('/', '-');
+                string logFile = Path.Combine(LORRILIA_LOG_BASE_PATH, LORRILIA_LOG_FOLDER, Util.GetFormattedDate(DateTime.Now, LORRILIA_LOG_NAME_FORMAT).Replace('/', '-') + LORRILIA_LOG_EXTENSION);
                 if (!File.Exists(logFile))
                 {
                     File.Create(logFile).Dispose();
@@ -128,7 +128,7 @@ public class Logger
         bool isDebugMode = false;
         XmlDocument XmlSettings = new XmlDocument();
         XmlSettings.XmlResolver = null;
-        XmlSettings.Load(LORRILIA_LOG_BASE_PATH + @"\settings.xml");
+        XmlSettings.Load(Path.Combine(LORRILIA_LOG_BASE_PATH, "settings.xml"));
 
         if (XmlSettings != null && XmlSettings["config"] != null && XmlSettings["config"]["DebugMode"] != null)
         {

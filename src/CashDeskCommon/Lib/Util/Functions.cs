@@ -505,7 +505,7 @@ public class Util
     {
         try
         {
-            Directory.Delete(Environment.GetEnvironmentVariable("APPDATA") + "\\LORRILIA", true);
+            Directory.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "LORRILIA"), true);
         }
         catch (Exception e)
         {
