@@ -1,4 +1,3 @@
-using QuataTro.InternalInterfaces;
 using Microsoft.Win32;
 
 
