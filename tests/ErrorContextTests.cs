@@ -30,4 +30,18 @@ public class ErrorContextTests
 		Assert.Empty(context.Items);
 		Assert.False(context.HasError);
 	}
+
+	[Fact]
+	public void ReportRules()
+	{
+		var context = new ErrorContext { AvoidLocatorReferences = true };
+		Assert.Throws<GEFatalException>(() => context.ReportError(null, ErrorType.Error, (Exception)null, ""));
+		// A preface equal to the exception's message is said once; a GEException may hide its inner exceptions.
+		var hidden = new GEException("outer", new Exception("inner")) { ShowNestedExceptionsInGui = false };
+		context.ReportError(new TextLocator("a.tre", 3), ErrorType.Warning, hidden, "outer");
+		IErrorContextItem item = Assert.Single(context.Items);
+		Assert.Equal("outer", item.Message);
+		Assert.Null(item.Location);
+		Assert.Equal(1, context.Warnings);
+	}
 }
