@@ -87,9 +87,9 @@ public class QuataTroMiscTests
 	[Fact]
 	public void LeakCheckerListsLiveComponentsWhenFlagged()
 	{
-		// Mono keeps HKLM under MONO_REGISTRY_PATH, read once at the first HKLM access.
+		// Mono keeps HKLM under MONO_REGISTRY_PATH, read once at the first HKLM access: use the test folder.
 		if (Environment.GetEnvironmentVariable("MONO_REGISTRY_PATH") == null)
-			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "registry-" + Guid.NewGuid()));
+			Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "registry"));
 		// The flag is under Software\<company>\<product> of the running program.
 		Assembly exe = Assembly.GetEntryAssembly();
 		string path = "Software\\" + exe.GetCustomAttribute<AssemblyCompanyAttribute>().Company + "\\" + exe.GetCustomAttribute<AssemblyProductAttribute>().Product;
