@@ -47,16 +47,6 @@ namespace QuataTro.Automation
 			m_Line = line;
 		}
 
-		public string Source
-		{
-			get { return m_Source; }
-		}
-
-		public uint Line
-		{
-			get { return m_Line; }
-		}
-
 		public Locator Location
 		{
 			get { return this; }
