@@ -92,12 +92,18 @@ public class XmlDocumentTests
 		var fromFile = (CompareSchema)XmlDocReaderEx.ReadFile(path, null, new CompareSchema("", "", "", ""));
 		Assert.Equal(text, XmlDocWriterEx.WriteToString(fromFile));
 
-		var ignoring = (CompareSchema)XmlDocReaderEx2.ReadFile(path, null, new CompareSchema("", "", "", ""), null, new StringDictionary { { "Note", "" } });
-		Assert.Null(((CompareSchemaInterface)ignoring.GetInterfaceCompareSettings("IPump")).Note);
-
 		XmlDocWriter.Version = "4.5.0";
 		path = XmlDocWriterEx.WriteToFile(SampleSchema(), path, XmlOptions.None);
 		XmlDocWriter.Version = null;
+		// Ignoring the instruction's IdentifierString skips the version check (the XmlCompare tool's case).
+		var toIgnore = new StringDictionary { { "IdentifierString", "" }, { "Note", "" } };
+		var ignoring = (CompareSchema)XmlDocReaderEx2.ReadFileWithVersion(path, null, new CompareSchema("", "", "", ""), null, toIgnore, "4.0");
+		Assert.Null(((CompareSchemaInterface)ignoring.GetInterfaceCompareSettings("IPump")).Note);
+		XmlTextReaderEx2 reader2 = XmlTextReaderEx2.Create(path);
+		reader2.AttributesToIgnore = toIgnore;
+		new XmlDocReaderEx { MaxVersion = "4.0" }.Read(reader2, new CompareSchema("", "", "", ""));
+		reader2.Close();
+		Assert.Equal("4.5.0", reader2.DocVersion);
 		Assert.NotNull(XmlDocReaderEx.ReadFileWithVersion(path, null, new CompareSchema("", "", "", ""), null, "4.5.0"));
 		var e = Assert.Throws<GEException>(() => XmlDocReaderEx.ReadFileWithVersion(path, null, new CompareSchema("", "", "", ""), null, "4.3.0"));
 		Assert.Equal(GEExceptionResources.XmlDocVersionGreaterThanMax, e.ExceptionBaseText);

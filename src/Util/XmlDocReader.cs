@@ -54,11 +54,12 @@ namespace QuataTro.Util
 			{
 				if (reader.NodeType == XmlNodeType.ProcessingInstruction && reader.Name == XmlDocWriter.XmlDocVersionPI)
 				{
-					// The instruction's data is written as attributes: read it as those of an element.
-					System.Xml.XmlTextReader pi = new System.Xml.XmlTextReader(new StringReader("<PI " + reader.Value + "/>"));
-					pi.Read();
-					reader.DocVersion = pi.GetAttribute("DocVersion");
-					docObjId = pi.GetAttribute("IdentifierString");
+					// The instruction's data is written as attributes: read it as those of an element, through
+					// a delegate reader whose HasAttribute decides what is read.
+					XmlTextReader pi = reader.SetDelegateReader("<PI " + reader.Value + "/>");
+					reader.DocVersion = pi.HasAttribute("DocVersion") ? pi.AttrToString() : null;
+					docObjId = pi.HasAttribute("IdentifierString") ? pi.AttrToString() : null;
+					reader.SetDelegateReader(null);
 				}
 			}
 			return docObjId;

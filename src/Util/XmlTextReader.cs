@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Security.Cryptography;
+using System.Text;
 using System.Xml;
 
 using ICSharpCode.SharpZipLib.Zip;
@@ -79,11 +80,26 @@ namespace QuataTro.Util
 		}
 
 		/// <summary>
-		/// Called for a subclass to hand its settings on to a new delegate reader. This library makes
-		/// no delegate reader (m_DelegateReader stays null); the hook is kept for the subclasses.
+		/// Called for a subclass to hand its settings on to a new delegate reader.
 		/// </summary>
 		protected virtual void FixupNewDelegateReader()
 		{
+		}
+
+		/// <summary>
+		/// Makes a delegate reader of this reader's own type on the text, set up by FixupNewDelegateReader
+		/// and placed on its first node, and returns it; with null, drops the delegate reader again.
+		/// </summary>
+		internal XmlTextReader SetDelegateReader(string xml)
+		{
+			m_DelegateReader = null;
+			if (xml != null)
+			{
+				m_DelegateReader = (XmlTextReader)Activator.CreateInstance(GetType(), new MemoryStream(Encoding.UTF8.GetBytes(xml)));
+				FixupNewDelegateReader();
+				m_DelegateReader.Read();
+			}
+			return m_DelegateReader;
 		}
 
 		#region IXmlTextReaderEx Members
