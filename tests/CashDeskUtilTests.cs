@@ -14,7 +14,8 @@ public class CashDeskUtilTests
 		Assert.Equal(0m, global::Util.GetValueDecimal("abc"));
 		Assert.Equal("Sao_Paulo__Acao__", global::Util.RemoveSpecialCarac(" São Paulo (Ação)! "));
 		Assert.Equal(1.0, global::Util.ConvertBytesToMegabytes(1024 * 1024));
-		Assert.Equal(1m, global::Util.ConvertKBytesToGigabytes(1024m * 1024 * 1024));
+		Assert.Equal(2m, global::Util.ConvertBytesToGigabytes(2147483648m));
+		Assert.Equal(3m, global::Util.ConvertKBytesToGigabytes(3145728m));
 		Assert.Equal("?", global::Util.GetStringASC("é"));
 		Assert.Equal("&lt;a&gt;", global::Util.GetStringEncode("<a>"));
 		Assert.Equal("QQA=", global::Util.ConvertToHexadecimal("A"));

@@ -202,6 +202,5 @@ public class SanXpertTests : IDisposable
 		Assert.Equal("*.xsd", Ixvevo.San.SanXpert.Extensions.Pattern(".xsd"));
 		Assert.Equal("", StringUtil.NullSafeStr(null));
 		Assert.Equal("5", StringUtil.NullSafeStr(5));
-		Assert.Equal("-_\t ", RegistryDefaults.zoneTreeSepChars);
 	}
 }

@@ -133,12 +133,12 @@ public class Util
 
     public static decimal ConvertBytesToGigabytes(decimal bytes)
     {
-        return bytes / 1024;
+        return bytes / 1024 / 1024 / 1024;
     }
 
     public static decimal ConvertKBytesToGigabytes(decimal bytes)
     {
-        return bytes / 1024 / 1024 / 1024;
+        return bytes / 1024 / 1024;
     }
 
     public static ManagementObjectCollection GetDriverInformationById(String id)
