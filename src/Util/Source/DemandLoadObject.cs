@@ -1047,11 +1047,17 @@ namespace QuataTro.Util
 				}
 			}
 
-			object o = dlo.Target;
-
-			if (prot != null)
+			object o;
+			try
 			{
-				prot.Enabled = true;
+				o = dlo.Target;
+			}
+			finally
+			{
+				if (prot != null)
+				{
+					prot.Enabled = true;
+				}
 			}
 
 			return o;
@@ -1073,7 +1079,7 @@ namespace QuataTro.Util
 			//initialized that way.
             if (m_SystemComponent != null)
             {
-                foreach (ChildDemandLoadObject d in m_List)
+                foreach (IDemandLoadObject d in m_List)
                 {
                     d.FileInfo.SystemComponent = m_SystemComponent;
                 }
