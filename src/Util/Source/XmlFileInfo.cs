@@ -121,7 +121,7 @@ namespace QuataTro.Util
 				fullName = m_SystemComponent.WorkingDirectory;
 			}
 
-			if(m_DirName != null && m_DirName.Length > 1)
+			if(m_DirName != null && m_DirName.Length > 0 && m_DirName != ".")
 			{
 				fullName = Path.Combine(fullName, m_DirName);
 			}
@@ -202,6 +202,15 @@ namespace QuataTro.Util
 		{
 			FileName = reader.AttrToString("File");
 
+			if(reader.HasAttribute("ImportOnly"))
+			{
+				m_IsImportOnly = reader.AttrToBoolean();
+			}
+			else
+			{
+				m_IsImportOnly = false;
+			}
+
 			//The "Dir" element is not required.  It can be an empty string.
 			if(reader.HasAttribute("Dir"))
 			{
@@ -247,14 +256,6 @@ namespace QuataTro.Util
 			{
 				m_ExportDirName = false;
 			}
-			if(reader.HasAttribute("ImportOnly"))
-			{
-				m_IsImportOnly = reader.AttrToBoolean();
-			}
-			else
-			{
-				m_IsImportOnly = false;
-			}
 		}
 
 		public virtual bool ImportXmlElement(IXmlTextReaderEx reader)
@@ -275,7 +276,8 @@ namespace QuataTro.Util
 				string csDir = ToolboxGlobal.Values.GetValue("SystemWorkingDirectory") as string;
 				string cssRoot = InstallInfo.ControlSystemSolutionsDirectory;
 
-				if(root != null && root.Length > 0 && 0 == string.Compare(az, 0, root, 0, root.Length, true))
+				if(root != null && root.Length > 0 && 0 == string.Compare(az, 0, root, 0, root.Length, true) &&
+					(az.Length == root.Length || az[root.Length] == Path.DirectorySeparatorChar || root[root.Length - 1] == Path.DirectorySeparatorChar))
 				{
 					//Substitute "<InstallRoot>" for the current 
 					//installation directory path.
@@ -284,7 +286,8 @@ namespace QuataTro.Util
 				else if(
 					csDir != null && 
 					csDir.Length > 0 && 
-					0 == string.Compare(az, 0, csDir, 0, (int)csDir.Length, true))
+					0 == string.Compare(az, 0, csDir, 0, (int)csDir.Length, true) &&
+					(az.Length == csDir.Length || az[csDir.Length] == Path.DirectorySeparatorChar || csDir[csDir.Length - 1] == Path.DirectorySeparatorChar))
 				{
 					//Substitute "<SystemRoot>" for the current 
 					//system directory path.
@@ -293,7 +296,8 @@ namespace QuataTro.Util
 				else if(
 					cssRoot != null &&
 					cssRoot.Length > 0 && 
-					0 == string.Compare(az, 0, cssRoot, 0, (int) cssRoot.Length, true))
+					0 == string.Compare(az, 0, cssRoot, 0, (int) cssRoot.Length, true) &&
+					(az.Length == cssRoot.Length || az[cssRoot.Length] == Path.DirectorySeparatorChar || cssRoot[cssRoot.Length - 1] == Path.DirectorySeparatorChar))
 				{
 					//Substitute "<CssRoot>" for the current 
 					//solutions directory path.
