@@ -248,7 +248,7 @@ namespace QuataTro.Util
         {
           // Find all the files in the work dir.
           System.IO.DirectoryInfo di = new System.IO.DirectoryInfo(WorkingDirectory);
-          System.IO.FileInfo[] fileArray = di.GetFiles("*.*");
+          System.IO.FileInfo[] fileArray = di.Exists ? di.GetFiles("*.*") : null;
 
           StringCollection fileList = new StringCollection();
           if (System.IO.Directory.Exists(WorkingDirectory))
@@ -437,10 +437,12 @@ namespace QuataTro.Util
           StreamReader configFile = new StreamReader(backupFilePath);
           String zipFilePath = Path.Combine(WorkingDirectory, Name);
           zipFilePath += "." + Application.ProductName + "." + ReadinVersion + ".zip";
-          FileOutputStream fos = new FileOutputStream(zipFilePath);
-          ZipOutputStream zipArchive = new ZipOutputStream(fos);
+          FileOutputStream fos = null;
+          ZipOutputStream zipArchive = null;
           try
           {
+            fos = new FileOutputStream(zipFilePath);
+            zipArchive = new ZipOutputStream(fos);
             zipArchive.setLevel(9);
 
             //for each config file listed by the configFile StreamReader, add file to zip archive
@@ -486,10 +488,14 @@ namespace QuataTro.Util
           }
           finally
           {
-            zipArchive.closeEntry();
-            zipArchive.close();
+            if (zipArchive != null)
+            {
+              zipArchive.closeEntry();
+              zipArchive.close();
+            }
             zipArchive = null;
-            fos.close();
+            if (fos != null)
+              fos.close();
             fos = null;
             configFile.Close();
           }
@@ -855,14 +861,15 @@ namespace QuataTro.Util
         //Save off the LiveViews and Watches entries in the file, those are the only ones we're supposed to keep in getting rid of that import step.
         if (File.Exists(CFDatFileName))
         {
-          StreamReader rfile = new StreamReader(System.IO.Path.Combine(WorkingDirectory, "cf.dat"), System.Text.Encoding.Default);
-          while (rfile.Peek() >= 0)
+          using (StreamReader rfile = new StreamReader(System.IO.Path.Combine(WorkingDirectory, "cf.dat"), System.Text.Encoding.Default))
           {
-            string strLine = rfile.ReadLine().ToString();
-            if (strLine.Contains("LiveViews\\") || strLine.Contains("Watches\\"))
-              liveTextFileContents.Add(strLine);
+            while (rfile.Peek() >= 0)
+            {
+              string strLine = rfile.ReadLine().ToString();
+              if (strLine.Contains("LiveViews\\") || strLine.Contains("Watches\\"))
+                liveTextFileContents.Add(strLine);
+            }
           }
-          rfile.Close();
         }
         //Write out the config file contents.
         if (File.Exists(CFDatFileName))
@@ -870,18 +877,18 @@ namespace QuataTro.Util
           if ((File.GetAttributes(CFDatFileName) & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
             File.SetAttributes(CFDatFileName, FileAttributes.Normal);
         }
-        StreamWriter wfile = new System.IO.StreamWriter(System.IO.Path.Combine(WorkingDirectory, "cf.dat"), false);
-        foreach (string strLine in ConfigFiles)
-          wfile.WriteLine(strLine);
-
-        //Write out the contents we saved above.
-        if (liveTextFileContents.Count != 0)
+        using (StreamWriter wfile = new System.IO.StreamWriter(System.IO.Path.Combine(WorkingDirectory, "cf.dat"), false))
         {
-          foreach (string strLine in liveTextFileContents)
+          foreach (string strLine in ConfigFiles)
             wfile.WriteLine(strLine);
-        }
 
-        wfile.Close();
+          //Write out the contents we saved above.
+          if (liveTextFileContents.Count != 0)
+          {
+            foreach (string strLine in liveTextFileContents)
+              wfile.WriteLine(strLine);
+          }
+        }
       }
       catch (Exception e)
       {
