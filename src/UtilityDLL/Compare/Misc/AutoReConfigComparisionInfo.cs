@@ -3587,9 +3587,9 @@ namespace QuataTro.Util.Compare
                                     {
                                         int len = retVal.Length;
                                         retVal = retVal.Remove(len - 4); //To remove .tgz extension                           
-                                        retFlag = true;
-                                        break; //break the fileindex loop
                                     }
+                                    retFlag = true;
+                                    break; //break the fileindex loop
                                 }
                                 else
                                 {
@@ -3682,6 +3682,7 @@ namespace QuataTro.Util.Compare
             }
 
             bool modifiedStatus = false;
+            bool channelModified = false, channelNodeRequired = false;
             CompareResult result = CompareResult.Equal;
 
             string RchannelValue = GetRequestedFileTypeValueFromController(rControllerManifestObj, IsRConnected, processorEntryCount,
@@ -3694,16 +3695,22 @@ namespace QuataTro.Util.Compare
                 if (m_Device.Redundancy == ControllerRedundancy.Duplex)
                 {
                     SchannelValue = GetRequestedFileTypeValueFromController(sControllerManifestObj, IsSConnected, processorEntryCount,
-                    hostName, module, basebootFirm, typeOfFile, bShowFullReport, showSingleController, out modifiedStatus, out nodeRequired);
+                    hostName, module, basebootFirm, typeOfFile, bShowFullReport, showSingleController, out channelModified, out channelNodeRequired);
+                    modifiedStatus |= channelModified;
+                    nodeRequired |= channelNodeRequired;
                 }
 
                 if (m_Device.Redundancy == ControllerRedundancy.TMR)
                 {
                     SchannelValue = GetRequestedFileTypeValueFromController(sControllerManifestObj, IsSConnected, processorEntryCount,
-                    hostName, module, basebootFirm, typeOfFile, bShowFullReport, showSingleController, out modifiedStatus, out nodeRequired);
+                    hostName, module, basebootFirm, typeOfFile, bShowFullReport, showSingleController, out channelModified, out channelNodeRequired);
+                    modifiedStatus |= channelModified;
+                    nodeRequired |= channelNodeRequired;
 
                     TchannelValue = GetRequestedFileTypeValueFromController(tControllerManifestObj, IsTConnected, processorEntryCount,
-                     hostName, module, basebootFirm, typeOfFile, bShowFullReport, showSingleController, out modifiedStatus, out nodeRequired);
+                     hostName, module, basebootFirm, typeOfFile, bShowFullReport, showSingleController, out channelModified, out channelNodeRequired);
+                    modifiedStatus |= channelModified;
+                    nodeRequired |= channelNodeRequired;
                 }
             }
 
