@@ -487,6 +487,10 @@ namespace QuataTro.Util.Compare
                     m_DevConnectionToUploadFile = m_DevConnections[ChannelType];
                     m_DevConnectionToUploadFile.Cmd.Connect();
                 }
+                else
+                {
+                    m_DevConnectionToUploadFile = m_Device.DeviceConnection;
+                }
             }
             catch
             {
