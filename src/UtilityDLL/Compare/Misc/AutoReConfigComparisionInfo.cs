@@ -1441,7 +1441,7 @@ namespace QuataTro.Util.Compare
                                 string cntrlrIOPack_ChannelS = string.Empty;
                                 if (isSChannelConnected)
                                 {
-                                    if (isSChannelPackFound)
+                                    if (isSChannelPackFound && channelS_PackInfo.Platforms.Length > processorEntryCount)
                                     {
                                         cntrlrIOPack_ChannelS = channelS_PackInfo.Platforms[processorEntryCount].ModuleType;
                                     }
@@ -1458,7 +1458,7 @@ namespace QuataTro.Util.Compare
                                 string cntrlrIOPack_ChannelT = string.Empty;
                                 if (isTChannelConnected)
                                 {
-                                    if (isTChannelPackFound)
+                                    if (isTChannelPackFound && channelT_PackInfo.Platforms.Length > processorEntryCount)
                                     {
                                         cntrlrIOPack_ChannelT = channelT_PackInfo.Platforms[processorEntryCount].ModuleType;
                                     }
@@ -1488,7 +1488,7 @@ namespace QuataTro.Util.Compare
                                         }
                                         if (isSChannelConnected)
                                         {
-                                            if (isSChannelPackFound)
+                                            if (isSChannelPackFound && channelS_PackInfo.Platforms.Length > processorEntryCount)
                                             {
                                                 cntrlrPath_ChannelS = channelS_PackInfo.Platforms[processorEntryCount].Files[fileIndex].Name;
                                                 if (cntrlrPath_ChannelS.EndsWith(".tgz"))
@@ -1508,7 +1508,7 @@ namespace QuataTro.Util.Compare
                                         }
                                         if (isTChannelConnected)
                                         {
-                                            if (isTChannelPackFound)
+                                            if (isTChannelPackFound && channelT_PackInfo.Platforms.Length > processorEntryCount)
                                             {
                                                 cntrlrPath_ChannelT = channelT_PackInfo.Platforms[processorEntryCount].Files[fileIndex].Name;
                                                 if (cntrlrPath_ChannelT.EndsWith(".tgz"))
@@ -1542,7 +1542,7 @@ namespace QuataTro.Util.Compare
                                         }
                                         if (isSChannelConnected)
                                         {
-                                            if (isSChannelPackFound)
+                                            if (isSChannelPackFound && channelS_PackInfo.Platforms.Length > processorEntryCount)
                                             {
                                                 cntrlrPath_ChannelS = channelS_PackInfo.Platforms[processorEntryCount].Files[fileIndex].Name;
                                                 if (cntrlrPath_ChannelS.EndsWith(".tgz"))
@@ -1562,7 +1562,7 @@ namespace QuataTro.Util.Compare
                                         }
                                         if (isTChannelConnected)
                                         {
-                                            if (isTChannelPackFound)
+                                            if (isTChannelPackFound && channelT_PackInfo.Platforms.Length > processorEntryCount)
                                             {
                                                 cntrlrPath_ChannelT = channelT_PackInfo.Platforms[processorEntryCount].Files[fileIndex].Name;
                                                 if (cntrlrPath_ChannelT.EndsWith(".tgz"))
@@ -1596,7 +1596,7 @@ namespace QuataTro.Util.Compare
                                         }
                                         if (isSChannelConnected)
                                         {
-                                            if (isSChannelPackFound)
+                                            if (isSChannelPackFound && channelS_PackInfo.Platforms.Length > processorEntryCount)
                                             {
                                                 cntrlrPath_ChannelS = channelS_PackInfo.Platforms[processorEntryCount].Files[fileIndex].Name;
                                                 if (cntrlrPath_ChannelS.EndsWith(".tgz"))
@@ -1616,7 +1616,7 @@ namespace QuataTro.Util.Compare
                                         }
                                         if (isTChannelConnected)
                                         {
-                                            if (isTChannelPackFound)
+                                            if (isTChannelPackFound && channelT_PackInfo.Platforms.Length > processorEntryCount)
                                             {
                                                 cntrlrPath_ChannelT = channelT_PackInfo.Platforms[processorEntryCount].Files[fileIndex].Name;
                                                 if (cntrlrPath_ChannelT.EndsWith(".tgz"))
@@ -1782,7 +1782,7 @@ namespace QuataTro.Util.Compare
                                 string cntrlrIOPack_ChannelT = string.Empty;
                                 if (isTChannelConnected)
                                 {
-                                    if (isTChannelPackFound)
+                                    if (isTChannelPackFound && channelT_PackInfo.Platforms.Length > processorEntryCount)
                                     {
                                         cntrlrIOPack_ChannelT = channelT_PackInfo.Platforms[processorEntryCount].ModuleType;
                                     }
@@ -1812,7 +1812,7 @@ namespace QuataTro.Util.Compare
                                         }
                                         if (isTChannelConnected)
                                         {
-                                            if (isTChannelPackFound)
+                                            if (isTChannelPackFound && channelT_PackInfo.Platforms.Length > processorEntryCount)
                                             {
                                                 cntrlrPath_ChannelT = channelT_PackInfo.Platforms[processorEntryCount].Files[fileIndex].Name;
                                                 if (cntrlrPath_ChannelT.EndsWith(".tgz"))
@@ -1846,7 +1846,7 @@ namespace QuataTro.Util.Compare
                                         }
                                         if (isTChannelConnected)
                                         {
-                                            if (isTChannelPackFound)
+                                            if (isTChannelPackFound && channelT_PackInfo.Platforms.Length > processorEntryCount)
                                             {
                                                 cntrlrPath_ChannelT = channelT_PackInfo.Platforms[processorEntryCount].Files[fileIndex].Name;
                                                 if (cntrlrPath_ChannelT.EndsWith(".tgz"))
@@ -1880,7 +1880,7 @@ namespace QuataTro.Util.Compare
                                         }
                                         if (isTChannelConnected)
                                         {
-                                            if (isTChannelPackFound)
+                                            if (isTChannelPackFound && channelT_PackInfo.Platforms.Length > processorEntryCount)
                                             {
                                                 cntrlrPath_ChannelT = channelT_PackInfo.Platforms[processorEntryCount].Files[fileIndex].Name;
                                                 if (cntrlrPath_ChannelT.EndsWith(".tgz"))
