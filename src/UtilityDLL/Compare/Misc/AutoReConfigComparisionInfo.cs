@@ -1703,7 +1703,7 @@ namespace QuataTro.Util.Compare
                             }
 
                             channelType = string.Empty;
-                            int index = eachHostname.IndexOf("-");
+                            int index = colourCntrlrIoPack_ChannelS.IndexOf("-");
 
                             if (packChannelIndex == 0)
                             {
@@ -1944,7 +1944,7 @@ namespace QuataTro.Util.Compare
 
                             IAcfgConfigPackInfo channelT_PackInfo = channelT_HostWithAcfgPackInfoDict[hostName];
                             colourCntrlrIoPack_ChannelT = channelT_PackInfo.HostName;
-                            int index = colourCntrlrIoPack_ChannelS.IndexOf("-");
+                            int index = colourCntrlrIoPack_ChannelT.IndexOf("-");
                             colourCntrlrIoPack_ChannelT = colourCntrlrIoPack_ChannelT.Substring(index + 1);
                             colourCntrlrIoPack_ChannelT = colourCntrlrIoPack_ChannelT.Substring(0, 3);
 
