@@ -1954,6 +1954,19 @@ namespace QuataTro.Util.Compare
                             paramRevChannelT += channelT_PackInfo.ParamRev.ToString("X8");
                             appRevChannelT = "APP-" + channelT_PackInfo.ConfigMajorRev.ToString("X8");
 
+                            if (otherThanManifestPackInfo.ContainsKey(moduleHostName))
+                            {
+                                pack_Node_Group = otherThanManifestPackInfo[moduleHostName];
+                                packChannelIndex++;
+                            }
+                            else
+                            {
+                                numOfExceptionPack++;
+                                pack_Node_Group = new CompareResultNode(unknownPackText + numOfExceptionPack.ToString(), CompareResult.Modified, CompareLevel.MajorDiff, false);
+                                otherThanManifestPackInfo.Add(moduleHostName, pack_Node_Group);
+                                packChannelIndex = 0;
+                            }
+
                             channelType = string.Empty;
 
                             if (packChannelIndex == 0)
@@ -1967,19 +1980,6 @@ namespace QuataTro.Util.Compare
                             else if (packChannelIndex == 2)
                             {
                                 channelType = "Channel T";
-                            }
-
-                            if (otherThanManifestPackInfo.ContainsKey(moduleHostName))
-                            {
-                                pack_Node_Group = otherThanManifestPackInfo[moduleHostName];
-                                packChannelIndex++;
-                            }
-                            else
-                            {
-                                numOfExceptionPack++;
-                                pack_Node_Group = new CompareResultNode(unknownPackText + numOfExceptionPack.ToString(), CompareResult.Modified, CompareLevel.MajorDiff, false);
-                                otherThanManifestPackInfo.Add(moduleHostName, pack_Node_Group);
-                                packChannelIndex = 0;
                             }
 
                             if (isRChannelConnected)
