@@ -3889,6 +3889,7 @@ namespace QuataTro.Util.Compare
         /// <param name="DestinationFolder"></param>
         private void UnZipManifestDar(string SourceFile, string DestinationFolder)
         {
+            ZipFile z = null;
             try
             {
                 File.Delete(DestinationFolder);
@@ -3900,7 +3901,7 @@ namespace QuataTro.Util.Compare
                     destinationRoot += Path.DirectorySeparatorChar;
                 }
 
-                ZipFile z = new ZipFile(SourceFile);
+                z = new ZipFile(SourceFile);
                 java.util.Enumeration on = z.entries();
                 while (on.hasMoreElements())
                 {
@@ -3917,7 +3918,6 @@ namespace QuataTro.Util.Compare
                         JavaZipUtils.WriteFileFromZipEntry(z, nn, extFile);
                     }
                 }
-                z.close();
             }
             catch (Exception ex)
             {
@@ -3925,6 +3925,13 @@ namespace QuataTro.Util.Compare
                 Exception innerException = ex;
                 object[] msgParams = { SourceFile };
                 throw new GEException(msgFormat, innerException, msgParams);
+            }
+            finally
+            {
+                if (z != null)
+                {
+                    z.close();
+                }
             }
         }
 
