@@ -487,6 +487,10 @@ namespace QuataTro.Util.Compare
                     m_DevConnectionToUploadFile = m_DevConnections[ChannelType];
                     m_DevConnectionToUploadFile.Cmd.Connect();
                 }
+                else
+                {
+                    m_DevConnectionToUploadFile = m_Device.DeviceConnection;
+                }
             }
             catch
             {
@@ -1437,7 +1441,7 @@ namespace QuataTro.Util.Compare
                                 string cntrlrIOPack_ChannelS = string.Empty;
                                 if (isSChannelConnected)
                                 {
-                                    if (isSChannelPackFound)
+                                    if (isSChannelPackFound && channelS_PackInfo.Platforms.Length > processorEntryCount)
                                     {
                                         cntrlrIOPack_ChannelS = channelS_PackInfo.Platforms[processorEntryCount].ModuleType;
                                     }
@@ -1454,7 +1458,7 @@ namespace QuataTro.Util.Compare
                                 string cntrlrIOPack_ChannelT = string.Empty;
                                 if (isTChannelConnected)
                                 {
-                                    if (isTChannelPackFound)
+                                    if (isTChannelPackFound && channelT_PackInfo.Platforms.Length > processorEntryCount)
                                     {
                                         cntrlrIOPack_ChannelT = channelT_PackInfo.Platforms[processorEntryCount].ModuleType;
                                     }
@@ -1484,7 +1488,7 @@ namespace QuataTro.Util.Compare
                                         }
                                         if (isSChannelConnected)
                                         {
-                                            if (isSChannelPackFound)
+                                            if (isSChannelPackFound && channelS_PackInfo.Platforms.Length > processorEntryCount)
                                             {
                                                 cntrlrPath_ChannelS = channelS_PackInfo.Platforms[processorEntryCount].Files[fileIndex].Name;
                                                 if (cntrlrPath_ChannelS.EndsWith(".tgz"))
@@ -1504,7 +1508,7 @@ namespace QuataTro.Util.Compare
                                         }
                                         if (isTChannelConnected)
                                         {
-                                            if (isTChannelPackFound)
+                                            if (isTChannelPackFound && channelT_PackInfo.Platforms.Length > processorEntryCount)
                                             {
                                                 cntrlrPath_ChannelT = channelT_PackInfo.Platforms[processorEntryCount].Files[fileIndex].Name;
                                                 if (cntrlrPath_ChannelT.EndsWith(".tgz"))
@@ -1538,7 +1542,7 @@ namespace QuataTro.Util.Compare
                                         }
                                         if (isSChannelConnected)
                                         {
-                                            if (isSChannelPackFound)
+                                            if (isSChannelPackFound && channelS_PackInfo.Platforms.Length > processorEntryCount)
                                             {
                                                 cntrlrPath_ChannelS = channelS_PackInfo.Platforms[processorEntryCount].Files[fileIndex].Name;
                                                 if (cntrlrPath_ChannelS.EndsWith(".tgz"))
@@ -1558,7 +1562,7 @@ namespace QuataTro.Util.Compare
                                         }
                                         if (isTChannelConnected)
                                         {
-                                            if (isTChannelPackFound)
+                                            if (isTChannelPackFound && channelT_PackInfo.Platforms.Length > processorEntryCount)
                                             {
                                                 cntrlrPath_ChannelT = channelT_PackInfo.Platforms[processorEntryCount].Files[fileIndex].Name;
                                                 if (cntrlrPath_ChannelT.EndsWith(".tgz"))
@@ -1592,7 +1596,7 @@ namespace QuataTro.Util.Compare
                                         }
                                         if (isSChannelConnected)
                                         {
-                                            if (isSChannelPackFound)
+                                            if (isSChannelPackFound && channelS_PackInfo.Platforms.Length > processorEntryCount)
                                             {
                                                 cntrlrPath_ChannelS = channelS_PackInfo.Platforms[processorEntryCount].Files[fileIndex].Name;
                                                 if (cntrlrPath_ChannelS.EndsWith(".tgz"))
@@ -1612,7 +1616,7 @@ namespace QuataTro.Util.Compare
                                         }
                                         if (isTChannelConnected)
                                         {
-                                            if (isTChannelPackFound)
+                                            if (isTChannelPackFound && channelT_PackInfo.Platforms.Length > processorEntryCount)
                                             {
                                                 cntrlrPath_ChannelT = channelT_PackInfo.Platforms[processorEntryCount].Files[fileIndex].Name;
                                                 if (cntrlrPath_ChannelT.EndsWith(".tgz"))
@@ -1699,7 +1703,7 @@ namespace QuataTro.Util.Compare
                             }
 
                             channelType = string.Empty;
-                            int index = eachHostname.IndexOf("-");
+                            int index = colourCntrlrIoPack_ChannelS.IndexOf("-");
 
                             if (packChannelIndex == 0)
                             {
@@ -1778,7 +1782,7 @@ namespace QuataTro.Util.Compare
                                 string cntrlrIOPack_ChannelT = string.Empty;
                                 if (isTChannelConnected)
                                 {
-                                    if (isTChannelPackFound)
+                                    if (isTChannelPackFound && channelT_PackInfo.Platforms.Length > processorEntryCount)
                                     {
                                         cntrlrIOPack_ChannelT = channelT_PackInfo.Platforms[processorEntryCount].ModuleType;
                                     }
@@ -1808,7 +1812,7 @@ namespace QuataTro.Util.Compare
                                         }
                                         if (isTChannelConnected)
                                         {
-                                            if (isTChannelPackFound)
+                                            if (isTChannelPackFound && channelT_PackInfo.Platforms.Length > processorEntryCount)
                                             {
                                                 cntrlrPath_ChannelT = channelT_PackInfo.Platforms[processorEntryCount].Files[fileIndex].Name;
                                                 if (cntrlrPath_ChannelT.EndsWith(".tgz"))
@@ -1842,7 +1846,7 @@ namespace QuataTro.Util.Compare
                                         }
                                         if (isTChannelConnected)
                                         {
-                                            if (isTChannelPackFound)
+                                            if (isTChannelPackFound && channelT_PackInfo.Platforms.Length > processorEntryCount)
                                             {
                                                 cntrlrPath_ChannelT = channelT_PackInfo.Platforms[processorEntryCount].Files[fileIndex].Name;
                                                 if (cntrlrPath_ChannelT.EndsWith(".tgz"))
@@ -1876,7 +1880,7 @@ namespace QuataTro.Util.Compare
                                         }
                                         if (isTChannelConnected)
                                         {
-                                            if (isTChannelPackFound)
+                                            if (isTChannelPackFound && channelT_PackInfo.Platforms.Length > processorEntryCount)
                                             {
                                                 cntrlrPath_ChannelT = channelT_PackInfo.Platforms[processorEntryCount].Files[fileIndex].Name;
                                                 if (cntrlrPath_ChannelT.EndsWith(".tgz"))
@@ -1940,7 +1944,7 @@ namespace QuataTro.Util.Compare
 
                             IAcfgConfigPackInfo channelT_PackInfo = channelT_HostWithAcfgPackInfoDict[hostName];
                             colourCntrlrIoPack_ChannelT = channelT_PackInfo.HostName;
-                            int index = colourCntrlrIoPack_ChannelS.IndexOf("-");
+                            int index = colourCntrlrIoPack_ChannelT.IndexOf("-");
                             colourCntrlrIoPack_ChannelT = colourCntrlrIoPack_ChannelT.Substring(index + 1);
                             colourCntrlrIoPack_ChannelT = colourCntrlrIoPack_ChannelT.Substring(0, 3);
 
@@ -1949,6 +1953,19 @@ namespace QuataTro.Util.Compare
                             paramRevChannelT += ".";
                             paramRevChannelT += channelT_PackInfo.ParamRev.ToString("X8");
                             appRevChannelT = "APP-" + channelT_PackInfo.ConfigMajorRev.ToString("X8");
+
+                            if (otherThanManifestPackInfo.ContainsKey(moduleHostName))
+                            {
+                                pack_Node_Group = otherThanManifestPackInfo[moduleHostName];
+                                packChannelIndex++;
+                            }
+                            else
+                            {
+                                numOfExceptionPack++;
+                                pack_Node_Group = new CompareResultNode(unknownPackText + numOfExceptionPack.ToString(), CompareResult.Modified, CompareLevel.MajorDiff, false);
+                                otherThanManifestPackInfo.Add(moduleHostName, pack_Node_Group);
+                                packChannelIndex = 0;
+                            }
 
                             channelType = string.Empty;
 
@@ -1963,19 +1980,6 @@ namespace QuataTro.Util.Compare
                             else if (packChannelIndex == 2)
                             {
                                 channelType = "Channel T";
-                            }
-
-                            if (otherThanManifestPackInfo.ContainsKey(moduleHostName))
-                            {
-                                pack_Node_Group = otherThanManifestPackInfo[moduleHostName];
-                                packChannelIndex++;
-                            }
-                            else
-                            {
-                                numOfExceptionPack++;
-                                pack_Node_Group = new CompareResultNode(unknownPackText + numOfExceptionPack.ToString(), CompareResult.Modified, CompareLevel.MajorDiff, false);
-                                otherThanManifestPackInfo.Add(moduleHostName, pack_Node_Group);
-                                packChannelIndex = 0;
                             }
 
                             if (isRChannelConnected)
@@ -3587,9 +3591,9 @@ namespace QuataTro.Util.Compare
                                     {
                                         int len = retVal.Length;
                                         retVal = retVal.Remove(len - 4); //To remove .tgz extension                           
-                                        retFlag = true;
-                                        break; //break the fileindex loop
                                     }
+                                    retFlag = true;
+                                    break; //break the fileindex loop
                                 }
                                 else
                                 {
@@ -3682,6 +3686,7 @@ namespace QuataTro.Util.Compare
             }
 
             bool modifiedStatus = false;
+            bool channelModified = false, channelNodeRequired = false;
             CompareResult result = CompareResult.Equal;
 
             string RchannelValue = GetRequestedFileTypeValueFromController(rControllerManifestObj, IsRConnected, processorEntryCount,
@@ -3694,16 +3699,22 @@ namespace QuataTro.Util.Compare
                 if (m_Device.Redundancy == ControllerRedundancy.Duplex)
                 {
                     SchannelValue = GetRequestedFileTypeValueFromController(sControllerManifestObj, IsSConnected, processorEntryCount,
-                    hostName, module, basebootFirm, typeOfFile, bShowFullReport, showSingleController, out modifiedStatus, out nodeRequired);
+                    hostName, module, basebootFirm, typeOfFile, bShowFullReport, showSingleController, out channelModified, out channelNodeRequired);
+                    modifiedStatus |= channelModified;
+                    nodeRequired |= channelNodeRequired;
                 }
 
                 if (m_Device.Redundancy == ControllerRedundancy.TMR)
                 {
                     SchannelValue = GetRequestedFileTypeValueFromController(sControllerManifestObj, IsSConnected, processorEntryCount,
-                    hostName, module, basebootFirm, typeOfFile, bShowFullReport, showSingleController, out modifiedStatus, out nodeRequired);
+                    hostName, module, basebootFirm, typeOfFile, bShowFullReport, showSingleController, out channelModified, out channelNodeRequired);
+                    modifiedStatus |= channelModified;
+                    nodeRequired |= channelNodeRequired;
 
                     TchannelValue = GetRequestedFileTypeValueFromController(tControllerManifestObj, IsTConnected, processorEntryCount,
-                     hostName, module, basebootFirm, typeOfFile, bShowFullReport, showSingleController, out modifiedStatus, out nodeRequired);
+                     hostName, module, basebootFirm, typeOfFile, bShowFullReport, showSingleController, out channelModified, out channelNodeRequired);
+                    modifiedStatus |= channelModified;
+                    nodeRequired |= channelNodeRequired;
                 }
             }
 
@@ -3878,6 +3889,7 @@ namespace QuataTro.Util.Compare
         /// <param name="DestinationFolder"></param>
         private void UnZipManifestDar(string SourceFile, string DestinationFolder)
         {
+            ZipFile z = null;
             try
             {
                 File.Delete(DestinationFolder);
@@ -3889,7 +3901,7 @@ namespace QuataTro.Util.Compare
                     destinationRoot += Path.DirectorySeparatorChar;
                 }
 
-                ZipFile z = new ZipFile(SourceFile);
+                z = new ZipFile(SourceFile);
                 java.util.Enumeration on = z.entries();
                 while (on.hasMoreElements())
                 {
@@ -3906,7 +3918,6 @@ namespace QuataTro.Util.Compare
                         JavaZipUtils.WriteFileFromZipEntry(z, nn, extFile);
                     }
                 }
-                z.close();
             }
             catch (Exception ex)
             {
@@ -3914,6 +3925,13 @@ namespace QuataTro.Util.Compare
                 Exception innerException = ex;
                 object[] msgParams = { SourceFile };
                 throw new GEException(msgFormat, innerException, msgParams);
+            }
+            finally
+            {
+                if (z != null)
+                {
+                    z.close();
+                }
             }
         }
 
