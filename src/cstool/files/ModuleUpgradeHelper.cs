@@ -289,15 +289,18 @@ namespace QuataTro.Util
 
                                             newCompatCode = moduleName + "_" + ioCompatCodeFromDll + "_" + configCompatCodeFromDll;
                                             Version configToolVer = new Version(XmlDocWriterEx.ConfigToolVersion);
-                                            if ((null != configToolVer) && (configToolVer > versionFromDll))
+                                            if ((null != configToolVer) && (configToolVer >= versionFromDll))
                                             {
                                                 if (compatCode_Revision.ContainsKey(newCompatCode) && (versionInFileName > compatCode_Revision[newCompatCode]))
                                                 {
                                                     compatCodeList.Remove(newCompatCode);
                                                     compatCode_Revision.Remove(newCompatCode);
                                                 }
-                                                compatCodeList.Add(newCompatCode);
-                                                compatCode_Revision.Add(newCompatCode, versionInFileName);                            
+                                                if (!compatCode_Revision.ContainsKey(newCompatCode))
+                                                {
+                                                    compatCodeList.Add(newCompatCode);
+                                                    compatCode_Revision.Add(newCompatCode, versionInFileName);
+                                                }
                                             }
                                         }
                                     }
@@ -311,11 +314,11 @@ namespace QuataTro.Util
             }
             catch (IOException)
             {
-                throw new GEException(ExceptionResources.LibraryItemNotFound, InstallInfo.DistributedIODirectory);                        
+                throw new GEException(ExceptionResources.LibraryItemNotFound, (deviceType == ComponentType.SafetyIOModel) ? InstallInfo.DistributedSafetyIODirectory : InstallInfo.DistributedIODirectory);                        
             }
             catch (Exception e)
             {
-                throw new GEException(ExceptionResources.ProblemLoadingDLL, new Object[] { InstallInfo.DistributedIODirectory, e.Message });
+                throw new GEException(ExceptionResources.ProblemLoadingDLL, new Object[] { (deviceType == ComponentType.SafetyIOModel) ? InstallInfo.DistributedSafetyIODirectory : InstallInfo.DistributedIODirectory, e.Message });
             }
         }
     }
