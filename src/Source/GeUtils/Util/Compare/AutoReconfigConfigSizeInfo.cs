@@ -248,7 +248,7 @@ namespace QuataTro.Util.Compare
                                             packNameFromPackManifest = EatractPackNameFromPackManifest(filePath);
                                             if (m_ModuleNameAndHostNameMapFromManifest.ContainsKey(packNameFromPackManifest))
                                             {
-                                                hostNames.Add(packName);
+                                                m_ModuleNameAndHostNameMapFromManifest[packNameFromPackManifest].Add(packName);
                                             }
                                             else
                                             {
@@ -385,7 +385,7 @@ namespace QuataTro.Util.Compare
                     {
                         if (!moduleObject.NoPackManifestFileFound)
                         {
-                            if (m_ModulesNotSupportingAutoReconfig.Contains(moduleObject.ModuleName.Substring(0,4)))
+                            if (m_ModulesNotSupportingAutoReconfig.Contains(moduleObject.ModuleName.Substring(0,4).ToUpper()))
                             {
                                 moduleResultNode = new CompareResultNode(moduleObject.ModuleDisplayName, CompareResult.Equal, CompareLevel.NoDiff, UtilResources.AutoReconfigurationNotSupported);
                             }
@@ -939,6 +939,7 @@ namespace QuataTro.Util.Compare
 
                             if (m_Category_Path_Map == null || m_Category_Path_Map.Count == 0)
                         {
+                                count++;
                                 continue;
                             }
                            if (moduleDetail_obj.ProcesorType__BaseBootFirm_FilePaths_Map__Map.ContainsKey("BPPB") == false)
@@ -965,6 +966,7 @@ namespace QuataTro.Util.Compare
                             
                             if (m_Category_Path_Map == null || m_Category_Path_Map.Count == 0)
                         {
+                                count++;
                                 continue;
                             }
                             if (moduleDetail_obj.ProcesorType__BaseBootFirm_FilePaths_Map__Map.ContainsKey("BPPC") == false)
@@ -1043,7 +1045,7 @@ namespace QuataTro.Util.Compare
         
         private void UnZip(string compressedFilePath, string extractedFilePath)
         {
-            java.util.zip.ZipFile zipFileObj;
+            java.util.zip.ZipFile zipFileObj = null;
             java.util.Enumeration entries;
             try
             {
@@ -1066,11 +1068,17 @@ namespace QuataTro.Util.Compare
                         JavaZipUtils.WriteFileFromZipEntry(zipFileObj, entry, extractedFilePathName);
                     }
                 }
-                zipFileObj.close();
             }
             catch (Exception exc)
             {
                 throw new GEException(ExceptionResources.ErrorReadingFromFile, exc, compressedFilePath);
+            }
+            finally
+            {
+                if (zipFileObj != null)
+                {
+                    zipFileObj.close();
+                }
             }
         }
 
