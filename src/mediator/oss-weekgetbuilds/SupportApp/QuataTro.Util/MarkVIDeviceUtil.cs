@@ -139,6 +139,18 @@ namespace QuataTro.Util
 				+ "_" + boardDef.IoCompatCode.ToString()
 				+ "_" + boardDef.ConfigCompatCode.ToString();
 		}
+
+
+		/// <summary>
+		/// Orders unique library keys by io compat code, then config compat code, compared as numbers.
+		/// </summary>
+		private static int CompareUniqueLibraryKeys(string key1, string key2)
+		{
+			int result = GetIoCompatCode(key1).CompareTo(GetIoCompatCode(key2));
+			if (result == 0)
+				result = GetIoConfigCode(key1).CompareTo(GetIoConfigCode(key2));
+			return result;
+		}
 	
 	
 		public static string[] GetAvailableBoards(IMarkVIRack rack)
@@ -209,7 +221,7 @@ namespace QuataTro.Util
 					else if (boardShortNames.Count > 1)
 					{
 						boardFullLibraryNameArray = (string[])boardShortNames.ToArray(typeof(string));
-						Array.Sort(boardFullLibraryNameArray);
+						Array.Sort(boardFullLibraryNameArray, CompareUniqueLibraryKeys);
 						Array.Reverse(boardFullLibraryNameArray);
 						if (boardLibNameDict.ContainsKey(boardFullLibraryNameArray[0].ToString()))
 							return boardLibNameDict[boardFullLibraryNameArray[0].ToString()];
@@ -272,7 +284,7 @@ namespace QuataTro.Util
 					else if (boardShortNames.Count > 1)
 					{
 						boardFullLibraryNameArray = (string[])boardShortNames.ToArray(typeof(string));
-						Array.Sort(boardFullLibraryNameArray);
+						Array.Sort(boardFullLibraryNameArray, CompareUniqueLibraryKeys);
 						Array.Reverse(boardFullLibraryNameArray);
 						if (boardLibNameDict.Contains(boardFullLibraryNameArray[0].ToString()))
 							return (VMESize)boardLibNameDict[boardFullLibraryNameArray[0].ToString()];
@@ -337,7 +349,7 @@ namespace QuataTro.Util
 					else if (boardShortNames.Count > 1)
 					{
 						boardFullLibraryNameArray = (string[])boardShortNames.ToArray(typeof(string));
-						Array.Sort(boardFullLibraryNameArray);
+						Array.Sort(boardFullLibraryNameArray, CompareUniqueLibraryKeys);
 						Array.Reverse(boardFullLibraryNameArray);
 						if (boardLibNameDict.Contains(boardFullLibraryNameArray[0].ToString()))
 							return (HwModuleSubType)boardLibNameDict[boardFullLibraryNameArray[0].ToString()];
