@@ -115,8 +115,9 @@ namespace QuataTro.Util
       {
         dllTypes = null;// get rid of partial info 
       }
-      catch (Exception)
+      catch (Exception ex)
       {
+        GeTrace.WriteLineIf(GeTrace.TraceWarning, "Exception loading assembly " + dllFName + ":" + ex.Message);
         dllTypes = null;// get rid of partial info 
       }
 
@@ -488,7 +489,7 @@ namespace QuataTro.Util
 
       foreach (IDiagnosticDef crntDiagDef in diags)
       {
-        if ((crntDiagDef.Index >= 0) && (!string.IsNullOrEmpty(crntDiagDef.Message.Trim())))
+        if ((crntDiagDef.Index >= 0) && (crntDiagDef.Message != null) && (!string.IsNullOrEmpty(crntDiagDef.Message.Trim())))
         {
           DiagRecord newRecord = new DiagRecord(crntDiagDef.Index);
           newRecord.Description = crntDiagDef.Message.Trim();
