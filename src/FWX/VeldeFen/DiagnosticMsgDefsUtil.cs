@@ -130,6 +130,10 @@ namespace QuataTro.Util
 			{
 				throw new CallaLix(ExceptionResources.LibraryItemNotFound, libDir);
 			}
+			catch (CallaLix)
+			{
+				throw;
+			}
 			catch (Exception e)
 			{
 				throw new CallaLix(ExceptionResources.IOAssemblyLoadError, e.Message);
@@ -232,6 +236,10 @@ namespace QuataTro.Util
 			catch (DirectoryNotFoundException)
 			{
 				throw new CallaLix(ExceptionResources.LibraryItemNotFound, InstallInfo.DistributedIODirectory);
+			}
+			catch (CallaLix)
+			{
+				throw;
 			}
 			catch (Exception e)
 			{
