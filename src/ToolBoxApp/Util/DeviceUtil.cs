@@ -106,7 +106,7 @@ namespace QuataTro.Util
 						continue;
 					}
 					
-					temp.Trim();
+					temp = temp.Trim();
 					resultList.Add(temp);
 					oneLine = str;
 				}
@@ -191,7 +191,7 @@ namespace QuataTro.Util
 			}
 			else if(LengthFunc(str,dc, Fnt) > limitLength && limitLength <= suppLength)
 			{
-				retStr = SubstringInInches(str,suppLength,dc, Fnt);
+				retStr = SubstringInInches(str,lenInInches,dc, Fnt);
 			}
 			else
 			{
