@@ -136,6 +136,8 @@ public class CompareTests
 		valve.Differences.Add(new CompareResultNode("Open", "a/v", "b/v", CompareResult.Modified, CompareLevel.MajorDiff, "True", "False"));
 		root.Differences.Add(valve);
 		root.Differences.Add(new CompareResultNode("Item 'C' is", CompareResult.Removed, CompareLevel.DocumentDiff));
+		root.Differences.Add(new CompareResultNode("Limits", CompareResult.Modified, CompareLevel.MinorDiff, "1", "2", "3", "4"));
+		root.Differences.Add(new CompareResultNode("Valves", true, CompareResult.Equal, CompareLevel.NoDiff));
 
 		string xml = XmlDocWriterEx.WriteToString(root);
 		var back = (CompareResultNode)XmlDocReaderEx.ReadString(xml, null, new CompareResultNode(), null);
@@ -144,5 +146,7 @@ public class CompareTests
 		Assert.Equal(new object[] { "Open", "b/v", CompareResult.Modified, CompareLevel.MajorDiff, "False" },
 			new object[] { open.Description, open.Location2, open.Result, open.Level, open.Value2 });
 		Assert.Null(back.Differences[1].Value1);
+		var limits = (CompareResultNode)back.Differences[2];
+		Assert.Equal(new object[] { "3", "4", false, true }, new object[] { limits.Value3, limits.Value4, limits.IsRootNode, ((CompareResultNode)back.Differences[3]).IsRootNode });
 	}
 }

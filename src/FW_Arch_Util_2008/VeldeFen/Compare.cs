@@ -396,6 +396,21 @@ namespace QuataTro.Util.Compare
 				m_sValue2 = reader.AttrToString();
 			}
 
+			if (reader.HasAttribute("Val3"))
+			{
+				m_sValue3 = reader.AttrToString();
+			}
+
+			if (reader.HasAttribute("Val4"))
+			{
+				m_sValue4 = reader.AttrToString();
+			}
+
+			if (reader.HasAttribute("grp"))
+			{
+				m_GrouporNot = bool.Parse(reader.AttrToString());
+			}
+
 			// Make sure collection is empty
 			if (m_Nodes == null || m_Nodes.Count != 0)
 			{
@@ -451,6 +466,21 @@ namespace QuataTro.Util.Compare
 			if (m_sValue2 != null)
 			{
 				writer.WriteAttr("Val2", m_sValue2);
+			}
+
+			if (m_sValue3 != null)
+			{
+				writer.WriteAttr("Val3", m_sValue3);
+			}
+
+			if (m_sValue4 != null)
+			{
+				writer.WriteAttr("Val4", m_sValue4);
+			}
+
+			if (m_GrouporNot)
+			{
+				writer.WriteAttr("grp", m_GrouporNot.ToString());
 			}
 
 			// Serialize the differences elements
