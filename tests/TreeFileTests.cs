@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -77,6 +78,12 @@ public class TreeFileTests : IDisposable
 			Assert.Equal("2", color["Green"].Value);
 			TypeDef pct = CurrentThreadTypeDefs.GetType("pct");
 			Assert.True(pct.HasLowerLimit && pct.HasUpperLimit && pct.UpperLimitValue == 100);
+			CultureInfo saved = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try { Import("{Device V04.03.00}\nTypeDefs{Gain{real{-0.5..2.5}}}\n"); }
+			finally { CultureInfo.CurrentCulture = saved; }
+			TypeDef gain = CurrentThreadTypeDefs.GetType("gain");
+			Assert.Equal(new[] { -0.5, 2.5 }, new[] { gain.LowerLimitValue, gain.UpperLimitValue });
 		}
 		Assert.Equal("Tree Root Node{Widget{two words joined Tick{say \"hi\"\nbye \"}} Widget{w2 Single} Multi " +
 			"TypeDefs{Color Pct} Included{x} New Old}", Render(root));

@@ -129,6 +129,8 @@ namespace QuataTro.Util
 			m_DataType = typ;
 			m_UpperLimitValue = upper;
 			m_LowerLimitValue = lower;
+            m_HasUpperLimit = true;
+            m_HasLowerLimit = true;
 			m_Description = desc;
 		}
 
@@ -225,12 +227,12 @@ namespace QuataTro.Util
                 UpperBound = range.Substring( dotsIndex+2, range.Length - dotsIndex - 2 );
 				if( LowerBound.Length > 0 )
 				{
-					LowerLimitValue = Double.Parse(LowerBound);
+					LowerLimitValue = Double.Parse(LowerBound, CultureInfo.InvariantCulture);
                     m_HasLowerLimit = true;
 				}
                 if( UpperBound.Length > 0 )
 				{
-					UpperLimitValue = Double.Parse(UpperBound);
+					UpperLimitValue = Double.Parse(UpperBound, CultureInfo.InvariantCulture);
                     m_HasUpperLimit = true;
 				}
             }
