@@ -64,6 +64,7 @@ public class ConverterTests
 		InCulture("de-DE", () =>
 		{
 			Assert.Equal("1.5,2,abc", converter.ConvertFromString("1,5;2;abc"));
+			Assert.Equal("1234.5,2", converter.ConvertFromString("1.234,5;2"));
 			Assert.Equal("1,5;2;abc", converter.ConvertToString("1.5,2,abc"));
 		});
 		InCulture("", () =>

@@ -47,7 +47,7 @@ namespace QuataTro.Util
 				if ( Double.TryParse(member,NumberStyles.Number,CultureInfo.CurrentCulture.NumberFormat,out d) )
 				{
 					// Convert from current culture to Invariant culture
-					string conv = member.Replace(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator,
+					string conv = member.Replace(CultureInfo.CurrentCulture.NumberFormat.NumberGroupSeparator, "").Replace(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator,
 						CultureInfo.InvariantCulture.NumberFormat.NumberDecimalSeparator);
 					sb.Append(conv);
 				}
