@@ -436,10 +436,11 @@ namespace QuataTro.Util
 					// Skip lines until one of at least 10 characters is found; it holds
 					// the keyword and version information.
 					string file_version = "";
-					while(file_version.Length < 10)
+					while(file_version != null && file_version.Length < 10)
 					{
 					    file_version = reader.ReadLine();
 					}
+					if (file_version == null) return null;
 
 					// Read the version information from the .TRE file.
 					int temp1 = file_version.IndexOf(" V", 1);
@@ -609,7 +610,7 @@ namespace QuataTro.Util
 		/// Read the File_Version_Control_header from the
 		/// first line of at least 10 characters of a TRE file fileName.
 		/// Will return:
-		/// null           - if the file is empty or encrypted.
+		/// null           - if the file is empty, encrypted or has no such line.
 		///</summary>
 		public string ReadTreeFileVersion ( string fileName , IErrorContext errorContext)
 		{
@@ -632,11 +633,12 @@ namespace QuataTro.Util
 			// Skip lines until one of at least 10 characters is found; it holds
 			// the version information.
 			string file_version = "";
-			while(file_version.Length < 10)
+			while(file_version != null && file_version.Length < 10)
 			{
 				file_version = reader.ReadLine();
 			}
 			reader.Close();
+			if (file_version == null) return null;
 
 			// Read the version information from the .TRE file.
 			int temp1 = file_version.IndexOf(" V", 1);
