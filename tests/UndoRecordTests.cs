@@ -63,6 +63,28 @@ public class UndoRecordTests
 		pump.Count = 5; pump.Slots = new[] { 3 };
 		r.SetChangedValueNew("Count", 5);
 		Check(r, "Edit", ChangeEffectLevel.ChangeEntireProgram, () => pump.Count + ":" + Join(pump.Slots), "1:1,2", "5:3");
+
+		// A field that was null: Undo and Redo put the values back, and the array the field is given
+		// is the record's own no more, so editing it in place leaves the record as it was.
+		var empty = new Pump();
+		var f = new UndoRecord_FieldChange(empty, "Fill");
+		f.AddChangedValue("Slots", null);
+		f.SetChangedValueNew("Slots", new[] { 4, 5 });
+		empty.Slots = new[] { 4, 5 };
+		Check(f, "Fill", ChangeEffectLevel.ChangeEntireProgram, () => empty.Slots == null ? "null" : Join(empty.Slots), "null", "4,5");
+		empty.Slots[0] = 9;
+		f.Undo(); f.Redo();
+		Assert.Equal("4,5", Join(empty.Slots));
+		r.Undo();
+		pump.Slots[0] = 9;
+		r.Redo(); r.Undo();
+		Assert.Equal("1,2", Join(pump.Slots));
+
+		// A field set to null.
+		var g = new UndoRecord_FieldChange(pump, "Clear");
+		g.AddChangedValue("Slots", pump.Slots, null);
+		pump.Slots = null;
+		Check(g, "Clear", ChangeEffectLevel.ChangeEntireProgram, () => pump.Slots == null ? "null" : Join(pump.Slots), "1,2", "null");
 	}
 
 	[Fact]
@@ -72,6 +94,7 @@ public class UndoRecordTests
 		var r = new UndoRecord_PropertyChange(pump, "Rename");
 		r.AddChangedValue("Name", "a", "b", ChangeEffectLevel.ChangeView);
 		r.AddChangedValue("Rate", 1);
+		Assert.Equal("Set Properties on '" + pump + "': Change 'Name' from 'a' to 'b', Change 'Rate' from '1' to ''", r.ToString());
 		r.SetChangedValueNew("Rate", 2);
 		Assert.Equal("Set Properties on '" + pump + "': Change 'Name' from 'a' to 'b', Change 'Rate' from '1' to '2'", r.ToString());
 		Check(r, "Rename", ChangeEffectLevel.ChangeView, () => pump.Name + pump.Rate, "a1", "b2");
@@ -91,6 +114,14 @@ public class UndoRecordTests
 		doc.Text = "new"; doc.Rev = 2;
 		r.SetModified(doc);
 		Check(r, "Read", ChangeEffectLevel.ChangeView, () => doc.Text + doc.Rev, "old1", "new2");
+
+		// An object that is not cloneable is copied field by field.
+		var rev = new Revised();
+		object revTarget = rev;
+		var s = new UndoRecord_ShallowCopy(rev, ref revTarget, "Read");
+		rev.Rev = 2;
+		s.SetModified(rev);
+		Check(s, "Read", ChangeEffectLevel.ChangeView, () => rev.Rev.ToString(), "1", "2");
 	}
 
 	[Fact]
@@ -178,6 +209,22 @@ public class UndoRecordTests
 		sc.Add("b");
 		s.SetNewArray();
 		Check(s, "Edit", ChangeEffectLevel.Default, () => Join(sc), "a", "a,b");
+
+		// Without SetNewArray the contents at the first Undo or Redo are the new contents.
+		a = new UndoRecord_ArrayChange(al, "Add", ChangeEffectLevel.ChangeView);
+		al.Add(3);
+		Check(a, "Add", ChangeEffectLevel.ChangeView, () => Join(al), "2,1", "2,1,3");
+		a = new UndoRecord_ArrayChange(al, "Add", ChangeEffectLevel.ChangeView);
+		al.Add(4);
+		a.Redo();
+		Assert.Equal("2,1,3,4", Join(al));
+		s = new UndoRecord_StringCollectionChange(sc, "Edit");
+		sc.Add("c");
+		Check(s, "Edit", ChangeEffectLevel.Default, () => Join(sc), "a,b", "a,b,c");
+		s = new UndoRecord_StringCollectionChange(sc, "Edit");
+		sc.Add("d");
+		s.Redo();
+		Assert.Equal("a,b,c,d", Join(sc));
 	}
 
 	[Fact]

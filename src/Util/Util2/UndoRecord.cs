@@ -75,7 +75,7 @@ namespace QuataTro.Util
 			foreach(UndoRecord_FieldChangeItem item in m_ChangeItems)
 			{
 				field = ClassType.GetField(item.PropertyName, m_ReflectionFlags);
-				if(ClassType.IsArray)
+				if(item.OldValue is Array)
 				{
 					field.SetValue(m_Target, ((Array)item.OldValue).Clone(), m_ReflectionFlags, null, null);
 				}
@@ -93,7 +93,7 @@ namespace QuataTro.Util
 			foreach(UndoRecord_FieldChangeItem item in m_ChangeItems)
 			{
 				field = ClassType.GetField(item.PropertyName, m_ReflectionFlags);
-				if(ClassType.IsArray)
+				if(item.NewValue is Array)
 				{
 					field.SetValue(m_Target, ((Array)item.NewValue).Clone(), m_ReflectionFlags, null, null);
 				}
@@ -123,7 +123,7 @@ namespace QuataTro.Util
 			public UndoRecord_FieldChangeItem(string sField, object oOldValue)
 			{
 				m_sProperty = sField;
-				if(oOldValue.GetType().IsArray)
+				if(oOldValue is Array)
 				{
 					m_oOldValue = ((Array)oOldValue).Clone();
 				}
@@ -135,14 +135,14 @@ namespace QuataTro.Util
 			public UndoRecord_FieldChangeItem(string sField, object oOldValue, object oNewValue)
 			{
 				m_sProperty = sField;
-				if(oOldValue.GetType().IsArray)
+				if(oOldValue is Array)
 				{
 					m_oOldValue = ((Array)oOldValue).Clone();
 				}
 				else
 					m_oOldValue = oOldValue;
 
-				if(oNewValue.GetType().IsArray)
+				if(oNewValue is Array)
 				{
 					m_oNewValue = ((Array)oNewValue).Clone();
 				}
@@ -412,7 +412,7 @@ namespace QuataTro.Util
 			public override string ToString()
 			{
         
-				return "Change '" + m_sProperty + "' from '" + m_oOldValue.ToString() + "' to '" + m_oNewValue.ToString() + "'";
+				return "Change '" + m_sProperty + "' from '" + m_oOldValue + "' to '" + m_oNewValue + "'";
 			}
 		}
 	}
@@ -434,7 +434,10 @@ namespace QuataTro.Util
 			else if(oOriginal is ICloneable)
 				m_oOriginal = ((ICloneable)oOriginal).Clone();
 			else
-				return;
+			{
+				m_oOriginal = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(oOriginal.GetType());
+				ObjectCopier.ShallowCopy(oOriginal.GetType(), oOriginal, m_oOriginal);
+			}
 
 			m_Target = oTarget;
 		}
@@ -445,7 +448,10 @@ namespace QuataTro.Util
 			else if(oModified is ICloneable)
 				m_oModified = ((ICloneable)oModified).Clone();
 			else
-				return;
+			{
+				m_oModified = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(oModified.GetType());
+				ObjectCopier.ShallowCopy(oModified.GetType(), oModified, m_oModified);
+			}
 		}
 		public void Undo()
 		{

@@ -448,7 +448,8 @@ namespace QuataTro.Util
     /// </summary>
     /// <remarks>If you create an undo record following changes to an object itself, then you will
     /// need to notify the record after the changes with this method. Otherwise, the list's old value
-    /// will also reflect the later changes.</remarks>
+    /// will also reflect the later changes. If it is never called, the contents found at the first
+    /// Undo or Redo are taken as the new contents.</remarks>
     public void SetNewArray()
     {
       m_NewValue = new System.Collections.ArrayList(m_Target);
@@ -459,6 +460,8 @@ namespace QuataTro.Util
     /// </summary>
   public void Undo()
     {
+      if (m_NewValue == null)
+        SetNewArray();
       m_Target.Clear();
       m_Target.AddRange(m_OldValue);
     }
@@ -468,6 +471,8 @@ namespace QuataTro.Util
     /// </summary>
     public void Redo()
     {
+      if (m_NewValue == null)
+        SetNewArray();
       m_Target.Clear();
       m_Target.AddRange(m_NewValue);
     }
@@ -545,7 +550,8 @@ namespace QuataTro.Util
     /// </summary>
     /// <remarks>If you create an undo record following changes to an object itself, then you will
     /// need to notify the record after the changes with this method. Otherwise, the collection's old value
-    /// will also reflect the later changes.</remarks>
+    /// will also reflect the later changes. If it is never called, the contents found at the first
+    /// Undo or Redo are taken as the new contents.</remarks>
     public void SetNewArray()
     {
       m_NewValue = new string[ m_Target.Count];
@@ -557,6 +563,8 @@ namespace QuataTro.Util
     /// </summary>
     public void Undo()
     {
+      if (m_NewValue == null)
+        SetNewArray();
       m_Target.Clear();
       m_Target.AddRange(m_OldValue);
     }
@@ -566,6 +574,8 @@ namespace QuataTro.Util
     /// </summary>
     public void Redo()
     {
+      if (m_NewValue == null)
+        SetNewArray();
       m_Target.Clear();
       m_Target.AddRange(m_NewValue);
     }
