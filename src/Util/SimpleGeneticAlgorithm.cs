@@ -91,14 +91,14 @@ namespace QuataTro.Util
 		protected int m_MaxPopulation = 128;
 		protected int m_ChildrenCount = 64;
 
-		protected static byte[] m_Population = null;
+		protected byte[] m_Population = null;
 
-		protected static float[] m_Fitness = null;
-		protected static float[] m_SortedFitness = null;
+		protected float[] m_Fitness = null;
+		protected float[] m_SortedFitness = null;
 
-		protected static int[] m_SortedIndex = null;
+		protected int[] m_SortedIndex = null;
 
-		protected static int[] m_SelectionTable = null;
+		protected int[] m_SelectionTable = null;
 		protected int m_SelectionTableSize = 8192;
 
 		protected float m_MutationRate = 0.1f;
@@ -112,7 +112,7 @@ namespace QuataTro.Util
 		protected int m_Generation = 0;
 
 		protected int[] m_XoverMasksLeft = new int[]{1,3,7,15,31,63,127,255};
-		protected int[] m_XoverMasksRight = new int[]{255,127,63,31,15,7,3,1};
+		protected int[] m_XoverMasksRight = new int[]{254,252,248,240,224,192,128,0};
 
 
 		public SimpleGeneticAlgorithm()
@@ -217,13 +217,13 @@ namespace QuataTro.Util
 		/// <param name="nChild">Index of individulal to be mutated.</param>
 		protected virtual void Mutate(int nChild)
 		{
-			if(m_Random.NextDouble() > m_MutationRate)
+			if(m_Random.NextDouble() < m_MutationRate)
 			{
 				int nIndex = m_Random.Next(m_ChromosomeSize);
 				byte MutationMask = (byte)m_Random.Next(256);
 				m_Population[nChild*m_ChromosomeSize+nIndex] ^= MutationMask;
 			}
-			if(m_Random.NextDouble() > m_MutationRate)
+			if(m_Random.NextDouble() < m_MutationRate)
 			{
 				int nIndex = m_Random.Next(m_ChromosomeSize);
 				byte MutationMask = (byte)(1<<m_Random.Next(8));
@@ -242,7 +242,7 @@ namespace QuataTro.Util
 		protected virtual void Progenate(int nMom, int nDad, int nJunior)
 		{
 			//crossover
-			if(m_Random.NextDouble() > m_CrossoverRate)
+			if(m_Random.NextDouble() < m_CrossoverRate)
 			{
 				int nCrossIndex = m_Random.Next(m_ChromosomeSize-1);
 				for(int nIndex = 0; nIndex < m_ChromosomeSize; ++nIndex)
@@ -349,7 +349,7 @@ namespace QuataTro.Util
 		/// <returns>Selection probability class.</returns>
 		public virtual float SelectionFunction(int nRank, int nMaxRank, int nMaxSelection)
 		{
-			return (float)nRank/(float)nMaxRank;
+			return (float)(nRank+1)/(float)nMaxRank;
 		}
 
 		#endregion
