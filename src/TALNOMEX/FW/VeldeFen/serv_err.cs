@@ -88,11 +88,12 @@ namespace QuataTro.Util
 				}
 			
 			}
-			if (m_Event != null)
+			ErrorContextEventHandler handler = m_Event;
+			if (handler != null)
 			{
 				ErrorContextEventArgs args = new ErrorContextEventArgs(type, loc, now, message);
 				args.Context = this;
-				m_Event(this, args);
+				handler(this, args);
 			}
 
 		}
@@ -162,11 +163,12 @@ namespace QuataTro.Util
 						m_Warnings++;
 					}
 
-					if (m_Event != null)
+					ErrorContextEventHandler handler = m_Event;
+					if (handler != null)
 					{
 						ErrorContextEventArgs args = new ErrorContextEventArgs(type, loc, now, prefaceMessage, exception);
 						args.Context = this;
-						m_Event(this, args);
+						handler(this, args);
 					}
 
 				}
@@ -191,11 +193,12 @@ namespace QuataTro.Util
 						m_Warnings++;
 					}
 
-					if (m_Event != null)
+					ErrorContextEventHandler handler = m_Event;
+					if (handler != null)
 					{
 						ErrorContextEventArgs args = new ErrorContextEventArgs(type, loc, now, message, exception);
 						args.Context = this;
-						m_Event(this, args);
+						handler(this, args);
 					}
 
 					Exception inner = exception.InnerException;
@@ -223,11 +226,12 @@ namespace QuataTro.Util
 							m_Warnings++;
 						}
 
-						if (m_Event != null)
+						handler = m_Event;
+						if (handler != null)
 						{
 							ErrorContextEventArgs args = new ErrorContextEventArgs(type, loc, now, message, exception);
 							args.Context = this;
-							m_Event(this, args);
+							handler(this, args);
 						}
 						outer = inner;
 						inner = inner.InnerException;

@@ -52,9 +52,8 @@ namespace QuataTro.Util
 					try 
 					{ 
 						string queryStr = "select * from Win32_NetworkAdapterConfiguration where ipenabled = 'true'"; 
-						ManagementObjectSearcher adapterobjSearcher = new ManagementObjectSearcher(queryStr); 
-						ManagementObjectCollection adapters = adapterobjSearcher.Get(); 
-
+						using (ManagementObjectSearcher adapterobjSearcher = new ManagementObjectSearcher(queryStr)) 
+						using (ManagementObjectCollection adapters = adapterobjSearcher.Get()) 
 						foreach (ManagementObject moAdapter in adapters)
 						{ 
 							if (moAdapter != null)
@@ -215,7 +214,10 @@ namespace QuataTro.Util
 						if (crntWeakRef.IsAlive)
 						{ 
 							ISystemComponent isc = (ISystemComponent) crntWeakRef.Target;
-							liveRefs.Add(isc.Name); 
+							if (isc != null)
+							{ 
+								liveRefs.Add(isc.Name); 
+							}
 						}
 					}
 				} 
