@@ -67,7 +67,15 @@ namespace QuataTro.Util
 			if (extension == ".cxml")
 			{
 				ZipInputStream zs = new ZipInputStream(fs);
-				zs.GetNextEntry();
+				try
+				{
+					zs.GetNextEntry();
+				}
+				catch
+				{
+					fs.Close();
+					throw;
+				}
 				return zs;
 			}
 			if (extension == ".exml")
