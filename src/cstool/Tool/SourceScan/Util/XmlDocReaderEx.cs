@@ -144,12 +144,12 @@ namespace QuataTro.Util
                 string curVersion = m_Reader.DocVersion;
                 if(!(this.MinVersion == null && this.MaxVersion == null))
                 {
-                    if(this.MinVersion != null && curVersion.CompareTo(this.MinVersion) < 0)
+                    if(this.MinVersion != null && Version.Parse(curVersion) < Version.Parse(this.MinVersion))
                     {
                         string outputString = GEExceptionResources.XmlDocVersionLessThanMin;
                         throw new GEException(outputString, new Object[] {curVersion, this.MinVersion});
                     }
-                    if(this.MaxVersion != null && curVersion.CompareTo(this.MaxVersion) > 0)
+                    if(this.MaxVersion != null && Version.Parse(curVersion) > Version.Parse(this.MaxVersion))
                     {
                         string outputString = GEExceptionResources.XmlDocVersionGreaterThanMax;
                         throw new GEException(outputString, new Object[] {curVersion, this.MaxVersion});
