@@ -81,7 +81,7 @@ namespace QuataTro.Util
           }
           else
           {
-            str = enc.GetString(buffer);
+            str = enc.GetString(buffer, 0, size);
           }
         }
       }
