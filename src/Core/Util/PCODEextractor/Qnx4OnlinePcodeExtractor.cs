@@ -59,9 +59,9 @@ namespace QuataTro.Util
 
 		public bool DoExtraction(QuataTro.Automation.IErrorContext errorContext)
 		{
-			FileStream srcFileStream = new FileStream(m_SourcePath, FileMode.Open, FileAccess.Read);
+			using FileStream srcFileStream = new FileStream(m_SourcePath, FileMode.Open, FileAccess.Read);
 			BinaryReader srcReader = new BinaryReader(srcFileStream);
-			FileStream dstFileStream = new FileStream(m_DestinationPath, FileMode.Create, FileAccess.Write);
+			using FileStream dstFileStream = new FileStream(m_DestinationPath, FileMode.Create, FileAccess.Write);
 			BinaryWriter dstWriter = new BinaryWriter(dstFileStream);
 
 
