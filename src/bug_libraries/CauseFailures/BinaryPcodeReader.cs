@@ -300,7 +300,7 @@ namespace QuataTro.Util
             ArrayList decodedRecords = new ArrayList();
 
             FileStream fileStream = new FileStream(outputFileName, FileMode.Create, FileAccess.Write, FileShare.Read);
-            StreamWriter output = new StreamWriter(fileStream, Encoding.Default);
+            using StreamWriter output = new StreamWriter(fileStream, Encoding.Default);
 
             if (!incrementalDownloadTest)
             {
