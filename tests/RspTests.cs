@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 using Xunit;
 using RspUtil = ixvevo.alberix.rsp.Util;
 
@@ -21,6 +22,24 @@ public class RspTests : IDisposable
 		Assert.Equal(3, RspUtil.RunCommandGetExitCode("/bin/sh", "-c \"exit 3\""));
 		Assert.False(RspUtil.RunCommand(Path.Combine(m_dir, "missing"), ""));
 		Assert.Equal(-1, RspUtil.RunCommandGetExitCode(Path.Combine(m_dir, "missing"), ""));
+
+		// a child that writes more than a pipe holds to both streams runs to its end
+		int code = 0;
+		Assert.True(EndsInTime(() => code = RspUtil.RunCommandGetExitCode("/bin/sh", "-c \"seq 1 50000; seq 1 50000 >&2; exit 4\"")));
+		Assert.Equal(4, code);
+		string loud = Path.Combine(m_dir, "loud");
+		bool ran = false;
+		Assert.True(EndsInTime(() => ran = RspUtil.RunCommand("/bin/sh", "-c \"seq 1 50000; seq 1 50000 >&2; echo x > " + loud + "\"")));
+		Assert.True(ran);
+		Assert.True(File.Exists(loud));
+	}
+
+	/// <summary>Runs the call on a background thread; false if it has not ended within 30 seconds.</summary>
+	static bool EndsInTime(Action call)
+	{
+		var thread = new Thread(() => call()) { IsBackground = true };
+		thread.Start();
+		return thread.Join(30000);
 	}
 
 	[Fact]

@@ -12,15 +12,17 @@ namespace ixvevo.alberix.rsp
 
         public static bool RunCommand( string fqExeName, string args ) {
             try {
-                Process p = new Process();
-                p.StartInfo.UseShellExecute = false;
-                p.StartInfo.RedirectStandardOutput = true;
-                p.StartInfo.RedirectStandardError = true;
-                p.StartInfo.FileName = fqExeName;
-                p.StartInfo.Arguments = args;
-                p.Start();
-                p.WaitForExit( 120000 );
-                return true;
+                using ( Process p = new Process() ) {
+                    p.StartInfo.UseShellExecute = false;
+                    p.StartInfo.RedirectStandardOutput = true;
+                    p.StartInfo.RedirectStandardError = true;
+                    p.StartInfo.FileName = fqExeName;
+                    p.StartInfo.Arguments = args;
+                    p.Start();
+                    p.BeginOutputReadLine();
+                    p.BeginErrorReadLine();
+                    return p.WaitForExit( 120000 );
+                }
             } catch ( Exception ) {
                 return false;
             }
@@ -28,15 +30,18 @@ namespace ixvevo.alberix.rsp
 
         public static int RunCommandGetExitCode( string fqExeName, string args ) {
             try {
-                Process p = new Process();
-                p.StartInfo.UseShellExecute = false;
-                p.StartInfo.RedirectStandardOutput = true;
-                p.StartInfo.RedirectStandardError = true;
-                p.StartInfo.FileName = fqExeName;
-                p.StartInfo.Arguments = args;
-                p.Start();
-                p.WaitForExit();
-                return p.ExitCode;
+                using ( Process p = new Process() ) {
+                    p.StartInfo.UseShellExecute = false;
+                    p.StartInfo.RedirectStandardOutput = true;
+                    p.StartInfo.RedirectStandardError = true;
+                    p.StartInfo.FileName = fqExeName;
+                    p.StartInfo.Arguments = args;
+                    p.Start();
+                    p.BeginOutputReadLine();
+                    p.BeginErrorReadLine();
+                    p.WaitForExit();
+                    return p.ExitCode;
+                }
             } catch ( Exception ) {
                 return -1;
             }
