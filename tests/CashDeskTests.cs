@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Text.RegularExpressions;
+using System.Threading;
 using Xunit;
 
 // test.sh gives the run a fresh HOME, so the app-data folders below are the test's own.
@@ -59,6 +60,12 @@ public class CashDeskTests : IDisposable
 	public void ProcessLaunching()
 	{
 		Assert.Equal("a b\n", global::Util.RunApplicationAndGetOutput("/bin/echo", "a b"));
+		// a tool that writes more than a pipe holds to its error stream
+		string output = null;
+		var thread = new Thread(() => output = global::Util.RunApplicationAndGetOutput("/bin/sh", "-c \"seq 1 50000 >&2; echo done\"")) { IsBackground = true };
+		thread.Start();
+		Assert.True(thread.Join(30000));
+		Assert.Equal("done\n", output);
 		Assert.Equal("Arguments:DriversList\nCount:1\nLength:11\nDIV\n", global::Util.RunCmd32("Drivers", "List"));
 		Assert.Equal("a \"b c\" d", global::Util.SplitArguments(new[] { "a", "b c", "d" }));
 

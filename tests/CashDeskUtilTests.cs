@@ -10,7 +10,7 @@ public class CashDeskUtilTests
 		Assert.Equal(0, global::Util.GetValueInt("x"));
 		Assert.Equal(0, global::Util.GetValueInt(null));
 		Assert.Equal(1234567890123L, global::Util.GetValueFloat("1234567890123"));
-		Assert.Equal(0L, global::Util.GetValueFloat("1.5"));
+		Assert.Equal(1.5, global::Util.GetValueFloat("1.5"));
 		Assert.Equal(0m, global::Util.GetValueDecimal("abc"));
 		Assert.Equal("Sao_Paulo__Acao__", global::Util.RemoveSpecialCarac(" São Paulo (Ação)! "));
 		Assert.Equal(1.0, global::Util.ConvertBytesToMegabytes(1024 * 1024));

@@ -90,11 +90,11 @@ public class Util
         return 0;
     }
 
-    public static long GetValueFloat(object value)
+    public static double GetValueFloat(object value)
     {
-        long result = 0;
+        double result = 0;
 
-        if (Int64.TryParse(GetValue(value), out result))
+        if (Double.TryParse(GetValue(value), out result))
         {
             return result;
         }
@@ -144,10 +144,12 @@ public class Util
     public static ManagementObjectCollection GetDriverInformationById(String id)
     {
         string query = "SELECT * FROM Win32_PnPSignedDriver WHERE DeviceId = '" + id.Replace(@"\", @"\\").Replace("'", @"\'") + "'";
-        var searcher = new ManagementObjectSearcher("root\\CIMV2", query);
-        ManagementObjectCollection queryCollection = searcher.Get();
+        using (var searcher = new ManagementObjectSearcher("root\\CIMV2", query))
+        {
+            ManagementObjectCollection queryCollection = searcher.Get();
 
-        return queryCollection;
+            return queryCollection;
+        }
     }
 
     public static string GetStringASC(string messageCritical)
@@ -441,6 +443,7 @@ public class Util
         try
         {
             p.Start();
+            p.BeginErrorReadLine();
             System.IO.StreamReader myOutput = p.StandardOutput;
             output = myOutput.ReadToEnd();
         }
