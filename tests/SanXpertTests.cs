@@ -127,6 +127,26 @@ public class SanXpertTests : IDisposable
 		Assert.True(pulled.GetValue("one", false));
 		Assert.False(pulled.GetValue("yes", true));
 
+		// a second pull refreshes the values
+		atom.PullRegistry();
+		Assert.Equal(5, atom.GetValue("count", 7));
+
+		// a value of another kind stays as it is, and every value set is written
+		using (RegistryKey key = Registry.CurrentUser.CreateSubKey(atom.RootRelPath + "2"))
+			key.SetValue("Blob", new byte[] { 1 }, RegistryValueKind.Binary);
+		var kinds = new RegistryAtom("atomtest2");
+		string[] names = { "a", "b", "c", "d", "e" };
+		kinds.AutoPushRegistry = false;
+		foreach (string name in names)
+			kinds.SetValue(name, name);
+		kinds.PushRegistry();
+		using (RegistryKey key = Registry.CurrentUser.OpenSubKey(kinds.RootRelPath))
+		{
+			Assert.Equal(new byte[] { 1 }, (byte[])key.GetValue("Blob"));
+			foreach (string name in names)
+				Assert.Equal(name, key.GetValue(name));
+		}
+
 		// without AutoPushRegistry the registry changes only on PushRegistry
 		atom.AutoPushRegistry = false;
 		atom.SetValue("name", "xyz");

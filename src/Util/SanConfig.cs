@@ -215,16 +215,17 @@ namespace Ixvevo.San.SanXpert
             // Read the installation location from the registry
             try
             {
-                RegistryKey hMetricKey =
-                    Registry.LocalMachine.OpenSubKey(RegistryKeys.SwKey + RegistryKeys.MasterKey);
+                using (RegistryKey hMetricKey =
+                    Registry.LocalMachine.OpenSubKey(RegistryKeys.SwKey + RegistryKeys.MasterKey))
+                {
+                    String strPath = hMetricKey.GetValue("Root") as String;
 
-                String strPath = hMetricKey.GetValue("Root") as String;
+                    int iLength = strPath.Length;
+                    if (strPath[iLength - 1] == Path.DirectorySeparatorChar)
+                        strPath = strPath.Substring(0, iLength - 1);
 
-                int iLength = strPath.Length;
-                if (strPath[iLength - 1] == Path.DirectorySeparatorChar)
-                    strPath = strPath.Substring(0, iLength - 1);
-
-                strSanXpert = strPath;
+                    strSanXpert = strPath;
+                }
             }
             catch { }
             // if that failed, go with the default. 
@@ -275,6 +276,7 @@ namespace Ixvevo.San.SanXpert
             catch
             {
                 MessageBox.Show("Cannot find the registry entry \"" + MainKey.FullPath + "\"", "SANXpert");
+                m_strCustomersDir = m_strSanXpertRootDir;
             }
             m_strCustomersDir = Path.Combine(m_strCustomersDir, CustomersDirName);
             m_strWorkspaceTree = Path.Combine(m_strCustomersDir, "SANXpertWorkspace.Tree");

@@ -169,6 +169,7 @@ namespace Ixvevo.San.SanXpert
                     RegistryKey reg = m_root.OpenSubKey(RegistryKeys.SwKey + RegistryKeys.MasterKey + "\\" + m_key);
                     if (reg != null)
                     {
+                        reg.Close();
                         return true;
                     }
                 }
@@ -242,28 +243,29 @@ namespace Ixvevo.San.SanXpert
 
             try
             {
-                RegistryKey hMetricKey = m_root.OpenSubKey(RootRelPath);
-
-                if (hMetricKey != null)
+                using (RegistryKey hMetricKey = m_root.OpenSubKey(RootRelPath))
                 {
-                    String[] vlaues = hMetricKey.GetValueNames();
-                    foreach (String s in vlaues)
+                    if (hMetricKey != null)
                     {
-                        RegistryValueKind kind = hMetricKey.GetValueKind(s);
-                        object ret;
-                        switch (kind)
+                        String[] vlaues = hMetricKey.GetValueNames();
+                        foreach (String s in vlaues)
                         {
-                            case RegistryValueKind.String:
-                                ret = hMetricKey.GetValue(s) as string;
-                                break;
-                            case RegistryValueKind.DWord:
-                                ret = hMetricKey.GetValue(s);
-                                break;
-                            default:
-                                ret = null;
-                                break;
+                            RegistryValueKind kind = hMetricKey.GetValueKind(s);
+                            object ret;
+                            switch (kind)
+                            {
+                                case RegistryValueKind.String:
+                                    ret = hMetricKey.GetValue(s) as string;
+                                    break;
+                                case RegistryValueKind.DWord:
+                                    ret = hMetricKey.GetValue(s);
+                                    break;
+                                default:
+                                    ret = null;
+                                    break;
+                            }
+                            m_values[s.ToLower()] = ret;
                         }
-                        m_values.Add(s.ToLower(), ret);
                     }
                 }
             }
@@ -285,14 +287,18 @@ namespace Ixvevo.San.SanXpert
             {
                 if (!Exists)
                 {
-                    m_root.CreateSubKey(RegistryKeys.SwKey + RegistryKeys.MasterKey + "\\" + m_key);
+                    m_root.CreateSubKey(RegistryKeys.SwKey + RegistryKeys.MasterKey + "\\" + m_key).Close();
                 }
-                RegistryKey regKeySand = m_root.OpenSubKey(RegistryKeys.SwKey + RegistryKeys.MasterKey + "\\" + m_key, true);
-                if (regKeySand != null)
+                using (RegistryKey regKeySand = m_root.OpenSubKey(RegistryKeys.SwKey + RegistryKeys.MasterKey + "\\" + m_key, true))
                 {
-                    foreach (String s in m_values.Keys)
+                    if (regKeySand != null)
                     {
-                        regKeySand.SetValue(s.ToLower(), m_values[s]);
+                        foreach (String s in m_values.Keys)
+                        {
+                            // values of a kind that is not pulled are cached as null and left as they are
+                            if (m_values[s] != null)
+                                regKeySand.SetValue(s.ToLower(), m_values[s]);
+                        }
                     }
                 }
             }
