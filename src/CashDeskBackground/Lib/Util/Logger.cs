@@ -78,8 +78,8 @@ public class Logger
                 }
 
                 //Creates the entry body            
-                var st = new System.Diagnostics.StackTrace();
-                string entry = LORRILIA_LOG_PREFIX + entry_type + " " + Util.GetFormattedDate(DateTime.Now, LORRILIA_LOG_MESSAGE_FORMAT) + " " + System.Reflection.Assembly.GetExecutingAssembly().GetName().Name + "|" + st.GetFrame(0).GetMethod().Name + "|" + st.GetFrame(0).GetFileLineNumber();
+                var st = new System.Diagnostics.StackTrace(true);
+                string entry = LORRILIA_LOG_PREFIX + entry_type + " " + Util.GetFormattedDate(DateTime.Now, LORRILIA_LOG_MESSAGE_FORMAT) + " " + System.Reflection.Assembly.GetExecutingAssembly().GetName().Name + "|" + st.GetFrame(2).GetMethod().Name + "|" + st.GetFrame(2).GetFileLineNumber();
                 foreach (Object o in args)
                 {
                     if (o is string[])
