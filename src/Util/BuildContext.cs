@@ -305,7 +305,7 @@ namespace QuataTro.Util
 						AuthorizationRuleCollection efsr = newLogFileStreamAccessRules.GetAccessRules(true, true, typeof(NTAccount));
 						foreach (FileSystemAccessRule rule in efsr)
 						{
-							FileSystemAccessRule accessRule = new FileSystemAccessRule((string)rule.IdentityReference.ToString(), rule.FileSystemRights, rule.AccessControlType);
+							FileSystemAccessRule accessRule = new FileSystemAccessRule(rule.IdentityReference.ToString(), rule.FileSystemRights, rule.AccessControlType);
 							logFileStreamAccessRules.AddAccessRule(accessRule);
 						}
 						File.Delete(newLogPath);

@@ -225,7 +225,7 @@ namespace QuataTro.Util
             }
             endPosition = m_Reader.Position;
             m_Reader.Position = startPosition;
-            int numBytes = (int) (endPosition - (long)m_Reader.Position );
+            int numBytes = (int) (endPosition - m_Reader.Position );
             Byte[] bytes;
 
             System.Text.StringBuilder hex = new System.Text.StringBuilder(3 * numBytes);

@@ -46,11 +46,11 @@ namespace QuataTro.Util
                     {
                         throw new GEFatalException("StartNewRecord(Qnx4PcodeRecordType recordType) should not be called for this record type:" + recordType.ToString());
                     }
-                    m_StartPositions.Add((long)this.Position);
+                    m_StartPositions.Add(this.Position);
                     base.Write(recordType);
                     UInt32 nextRecordNumber = ((IQnx4ControllerDeviceInternal)m_Device).NextPcodeRecordNumber;
                     Write(nextRecordNumber);
-                    m_ByteCountPositions.Add((long)this.Position);
+                    m_ByteCountPositions.Add(this.Position);
                     Write((UInt32)0);
                     return nextRecordNumber;
             }
@@ -74,10 +74,10 @@ namespace QuataTro.Util
             {
                 throw new GEFatalException("StartNewRecord(Qnx4PcodeRecordType recordType) should not be called for this record type:" + recordType.ToString());
             }
-            m_StartPositions.Add((long)this.Position);
+            m_StartPositions.Add(this.Position);
             base.Write(recordType);
             Write(recordNumber);
-            m_ByteCountPositions.Add((long)this.Position);
+            m_ByteCountPositions.Add(this.Position);
             Write((UInt32)0);
             return recordNumber;
            
