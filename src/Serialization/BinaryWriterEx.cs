@@ -306,8 +306,7 @@ namespace QuataTro.Util
         /// <param name="time"></param>
         public void Write(TimeType time)
         {
-            uint write = (uint)time.Seconds;
-            Write(write);
+            Write(time.Seconds);
         }
 
         /// <summary>
@@ -316,10 +315,8 @@ namespace QuataTro.Util
         /// <param name="timeSpec"></param>
         public void Write(TimeSpec timeSpec)
         {
-            uint seconds = (uint)timeSpec.Seconds;
-            Write(seconds);
-            int ns = timeSpec.Nanoseconds;
-            Write(ns);
+            Write(timeSpec.Seconds);
+            Write(timeSpec.Nanoseconds);
         }
 
         /// <summary>

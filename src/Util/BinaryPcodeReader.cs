@@ -248,8 +248,7 @@ namespace QuataTro.Util
 
         public uint ReadTimeType()
         {
-            uint timeValue = ReadUInt32();
-            return timeValue;
+            return ReadUInt32();
         }
 
         public event ErrorContextEventHandler ErrorEvent
@@ -286,8 +285,7 @@ namespace QuataTro.Util
             long savedPosition = Position;
             try
             {
-                ushort result = ReadUInt16();
-                return result;
+                return ReadUInt16();
             }
             finally
             {

@@ -15,9 +15,7 @@ namespace QuataTro.Util
 	{
 		public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
 		{
-			bool result = base.CanConvertFrom (context, sourceType);
-
-			return result;
+			return base.CanConvertFrom (context, sourceType);
 		}
 
 		public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)

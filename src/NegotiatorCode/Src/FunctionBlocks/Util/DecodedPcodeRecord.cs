@@ -331,8 +331,7 @@ namespace QuataTro.Util
             formatstring = datavalue.ToString(format);
             m_FormattedValues.Add(formatstring);
 
-            string hexstring = datavalue.ToString("X2"); ;
-            m_HexBytes.Add(hexstring.ToString());
+            m_HexBytes.Add(datavalue.ToString("X2"));
             m_SubRecords.Add(null);
             value = datavalue;
         }
