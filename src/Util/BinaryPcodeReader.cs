@@ -71,7 +71,7 @@ namespace QuataTro.Util
             m_MinorRev = new Automation.TimeType(ReadUInt32());
 
             // private read 4 bytes
-            uint m_DumpLevel = ReadUInt32();
+            uint dumpLevel = ReadUInt32();
 
             Assembly assembly = Assembly.GetEntryAssembly();
             if (assembly == null)

@@ -302,8 +302,8 @@ namespace QuataTro.Util
 						FileSecurity logFileStreamAccessRules = File.GetAccessControl(logFileName);
 
 						// Get access rules for the newLogFilePath
-						AuthorizationRuleCollection efsr = newLogFileStreamAccessRules.GetAccessRules(true, true, typeof(NTAccount));
-						foreach (FileSystemAccessRule rule in efsr)
+						AuthorizationRuleCollection newLogFileRules = newLogFileStreamAccessRules.GetAccessRules(true, true, typeof(NTAccount));
+						foreach (FileSystemAccessRule rule in newLogFileRules)
 						{
 							FileSystemAccessRule accessRule = new FileSystemAccessRule(rule.IdentityReference.ToString(), rule.FileSystemRights, rule.AccessControlType);
 							logFileStreamAccessRules.AddAccessRule(accessRule);

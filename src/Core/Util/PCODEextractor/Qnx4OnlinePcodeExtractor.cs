@@ -50,7 +50,7 @@ namespace QuataTro.Util
 			header.byte_count	= reader.ReadUInt32();
 		}
 
-		private void WriterRecordHeader(BinaryWriter writer, RecordHeader header)
+		private void WriteRecordHeader(BinaryWriter writer, RecordHeader header)
 		{
 			writer.Write((ushort)header.record_type);
 			writer.Write(header.record_number);
@@ -106,7 +106,7 @@ namespace QuataTro.Util
 				}
 
 
-				WriterRecordHeader(dstWriter, recordHeader);
+				WriteRecordHeader(dstWriter, recordHeader);
 				dstWriter.Write(recordBytes);
 
 				numberOfRecords++;
