@@ -225,7 +225,7 @@ namespace QuataTro.Util
             }
             endPosition = m_Reader.Position;
             m_Reader.Position = startPosition;
-            int numBytes = (int) (endPosition - (long)m_Reader.Position );
+            int numBytes = (int) (endPosition - m_Reader.Position );
             Byte[] bytes;
 
             System.Text.StringBuilder hex = new System.Text.StringBuilder(3 * numBytes);
@@ -331,8 +331,7 @@ namespace QuataTro.Util
             formatstring = datavalue.ToString(format);
             m_FormattedValues.Add(formatstring);
 
-            string hexstring = datavalue.ToString("X2"); ;
-            m_HexBytes.Add(hexstring.ToString());
+            m_HexBytes.Add(datavalue.ToString("X2"));
             m_SubRecords.Add(null);
             value = datavalue;
         }

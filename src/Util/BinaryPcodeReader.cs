@@ -71,7 +71,7 @@ namespace QuataTro.Util
             m_MinorRev = new Automation.TimeType(ReadUInt32());
 
             // private read 4 bytes
-            uint m_DumpLevel = ReadUInt32();
+            uint dumpLevel = ReadUInt32();
 
             Assembly assembly = Assembly.GetEntryAssembly();
             if (assembly == null)
@@ -248,8 +248,7 @@ namespace QuataTro.Util
 
         public uint ReadTimeType()
         {
-            uint timeValue = ReadUInt32();
-            return timeValue;
+            return ReadUInt32();
         }
 
         public event ErrorContextEventHandler ErrorEvent
@@ -286,8 +285,7 @@ namespace QuataTro.Util
             long savedPosition = Position;
             try
             {
-                ushort result = ReadUInt16();
-                return result;
+                return ReadUInt16();
             }
             finally
             {
