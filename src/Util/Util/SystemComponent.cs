@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Collections.Specialized;
-using VeldeFen;
 using QuataTro.Automation;
 using System.Windows.Forms;
 using java.io;
