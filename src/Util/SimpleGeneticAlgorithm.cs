@@ -349,7 +349,7 @@ namespace QuataTro.Util
 		/// <returns>Selection probability class.</returns>
 		public virtual float SelectionFunction(int nRank, int nMaxRank, int nMaxSelection)
 		{
-			return (float)(nRank+1)/(float)nMaxRank;
+			return (float)(nRank+1)/nMaxRank;
 		}
 
 		#endregion

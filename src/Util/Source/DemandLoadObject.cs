@@ -41,7 +41,7 @@ namespace QuataTro.Util
 			m_FileInfo = new XmlFileInfo(
 				fileName, 
 				dirName, 
-				null as ISystemComponent,
+				null,
 				isImportOnly);
         }
 
@@ -57,7 +57,7 @@ namespace QuataTro.Util
 			m_Name = name;
 			m_FileInfo = new XmlFileInfo(
 				fileName,
-				null as string,
+				null,
 				systemComponent,
 				isImportOnly);
 		}

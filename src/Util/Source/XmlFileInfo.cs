@@ -286,7 +286,7 @@ namespace QuataTro.Util
 				else if(
 					csDir != null && 
 					csDir.Length > 0 && 
-					0 == string.Compare(az, 0, csDir, 0, (int)csDir.Length, true) &&
+					0 == string.Compare(az, 0, csDir, 0, csDir.Length, true) &&
 					(az.Length == csDir.Length || az[csDir.Length] == Path.DirectorySeparatorChar || csDir[csDir.Length - 1] == Path.DirectorySeparatorChar))
 				{
 					//Substitute "<SystemRoot>" for the current 
@@ -296,7 +296,7 @@ namespace QuataTro.Util
 				else if(
 					cssRoot != null &&
 					cssRoot.Length > 0 && 
-					0 == string.Compare(az, 0, cssRoot, 0, (int) cssRoot.Length, true) &&
+					0 == string.Compare(az, 0, cssRoot, 0, cssRoot.Length, true) &&
 					(az.Length == cssRoot.Length || az[cssRoot.Length] == Path.DirectorySeparatorChar || cssRoot[cssRoot.Length - 1] == Path.DirectorySeparatorChar))
 				{
 					//Substitute "<CssRoot>" for the current 

@@ -427,7 +427,7 @@ namespace QuataTro.Util
       string ver = ((System.Reflection.AssemblyInformationalVersionAttribute)att[0]).InformationalVersion;
       Version cfToolVersion = Version.Parse(ver);
 
-			if (ReadinVersion != null && (string)ReadinVersion != cfToolVersion.ToString())
+			if (ReadinVersion != null && ReadinVersion != cfToolVersion.ToString())
 			{
         //Make a backup of an old file before converting it
         string backupFilePath = System.IO.Path.Combine(WorkingDirectory, "cf.dat");
@@ -864,7 +864,7 @@ namespace QuataTro.Util
           {
             while (rfile.Peek() >= 0)
             {
-              string strLine = rfile.ReadLine().ToString();
+              string strLine = rfile.ReadLine();
               if (strLine.Contains("LiveViews\\") || strLine.Contains("Watches\\"))
                 liveTextFileContents.Add(strLine);
             }
