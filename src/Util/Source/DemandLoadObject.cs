@@ -550,7 +550,7 @@ namespace QuataTro.Util
 
 		public DemandLoadObjectDictionaryEnumerator(IDictionary dloHash) 
 		{
-			m_ListionaryEnumerator = dloHash.GetEnumerator();
+			m_DictionaryEnumerator = dloHash.GetEnumerator();
 		}
 		#region Current
 
@@ -558,7 +558,7 @@ namespace QuataTro.Util
 		{
 			get 
 			{
-				return ((IDemandLoadObject) m_ListionaryEnumerator.Value).Target; 
+				return ((IDemandLoadObject) m_DictionaryEnumerator.Value).Target; 
 			}
 		}
 
@@ -567,20 +567,20 @@ namespace QuataTro.Util
 
 		#region IEnumerator
 
-		private IDictionaryEnumerator m_ListionaryEnumerator;
+		private IDictionaryEnumerator m_DictionaryEnumerator;
 
 		#region MoveNext
 
 		public bool MoveNext()
 		{
-			return m_ListionaryEnumerator.MoveNext(); 
+			return m_DictionaryEnumerator.MoveNext(); 
 		}
 		#endregion
 		#region Reset
 
 		public void Reset()
 		{
-			m_ListionaryEnumerator.Reset();
+			m_DictionaryEnumerator.Reset();
 		}
 		#endregion
 		#endregion

@@ -270,41 +270,41 @@ namespace QuataTro.Util
 
 			if(m_ExportDirName)
 			{
-				string az = DirName;
+				string dir = DirName;
 
 				string root = InstallInfo.RootInstallDirectory;
 				string csDir = ToolboxGlobal.Values.GetValue("SystemWorkingDirectory") as string;
 				string cssRoot = InstallInfo.ControlSystemSolutionsDirectory;
 
-				if(root != null && root.Length > 0 && 0 == string.Compare(az, 0, root, 0, root.Length, true) &&
-					(az.Length == root.Length || az[root.Length] == Path.DirectorySeparatorChar || root[root.Length - 1] == Path.DirectorySeparatorChar))
+				if(root != null && root.Length > 0 && 0 == string.Compare(dir, 0, root, 0, root.Length, true) &&
+					(dir.Length == root.Length || dir[root.Length] == Path.DirectorySeparatorChar || root[root.Length - 1] == Path.DirectorySeparatorChar))
 				{
 					//Substitute "<InstallRoot>" for the current 
 					//installation directory path.
-					az = "<InstallRoot>" + az.Substring(root.Length);
+					dir = "<InstallRoot>" + dir.Substring(root.Length);
 				}
 				else if(
 					csDir != null && 
 					csDir.Length > 0 && 
-					0 == string.Compare(az, 0, csDir, 0, csDir.Length, true) &&
-					(az.Length == csDir.Length || az[csDir.Length] == Path.DirectorySeparatorChar || csDir[csDir.Length - 1] == Path.DirectorySeparatorChar))
+					0 == string.Compare(dir, 0, csDir, 0, csDir.Length, true) &&
+					(dir.Length == csDir.Length || dir[csDir.Length] == Path.DirectorySeparatorChar || csDir[csDir.Length - 1] == Path.DirectorySeparatorChar))
 				{
 					//Substitute "<SystemRoot>" for the current 
 					//system directory path.
-					az = "<SystemRoot>" + az.Substring(csDir.Length);
+					dir = "<SystemRoot>" + dir.Substring(csDir.Length);
 				}
 				else if(
 					cssRoot != null &&
 					cssRoot.Length > 0 && 
-					0 == string.Compare(az, 0, cssRoot, 0, cssRoot.Length, true) &&
-					(az.Length == cssRoot.Length || az[cssRoot.Length] == Path.DirectorySeparatorChar || cssRoot[cssRoot.Length - 1] == Path.DirectorySeparatorChar))
+					0 == string.Compare(dir, 0, cssRoot, 0, cssRoot.Length, true) &&
+					(dir.Length == cssRoot.Length || dir[cssRoot.Length] == Path.DirectorySeparatorChar || cssRoot[cssRoot.Length - 1] == Path.DirectorySeparatorChar))
 				{
 					//Substitute "<CssRoot>" for the current 
 					//solutions directory path.
-					az = "<CssRoot>" + az.Substring(cssRoot.Length);
+					dir = "<CssRoot>" + dir.Substring(cssRoot.Length);
 				}
 
-				writer.WriteAttr("Dir", az);
+				writer.WriteAttr("Dir", dir);
 			}
 
 			if(IsImportOnly)
