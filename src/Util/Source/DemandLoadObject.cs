@@ -174,10 +174,8 @@ namespace QuataTro.Util
 
 			if(filePath == null || filePath.Length == 0)
 			{
-				string s = 
-					"{0} has an null or empty file name and cannot be saved."; 
-				string w = String.Format(s, Name);
-				throw new GEFatalException(w);
+				throw new GEFatalException(String.Format(
+					"{0} has an null or empty file name and cannot be saved.", Name));
 			}
 			string fileName = XmlDocWriterEx.WriteToFile(target, filePath);
 
@@ -783,16 +781,14 @@ namespace QuataTro.Util
 
 		public void Remove(IDemandLoadObject item, bool deleteFileAtSave)
 		{
-			IDemandLoadObject dlo = item;
-
-			if(dlo == null)
+			if(item == null)
 			{
 				return;
 			}
-			m_List.Remove(dlo);
-			if(deleteFileAtSave && !dlo.FileInfo.IsImportOnly)
+			m_List.Remove(item);
+			if(deleteFileAtSave && !item.FileInfo.IsImportOnly)
 			{
-				string filePath = dlo.FileInfo.FilePath();
+				string filePath = item.FileInfo.FilePath();
 				if(!m_FilesToDelete.Contains(filePath))
 				{
 					m_FilesToDelete.Add(filePath);
