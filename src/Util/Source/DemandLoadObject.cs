@@ -41,7 +41,7 @@ namespace QuataTro.Util
 			m_FileInfo = new XmlFileInfo(
 				fileName, 
 				dirName, 
-				null as ISystemComponent,
+				null,
 				isImportOnly);
         }
 
@@ -57,7 +57,7 @@ namespace QuataTro.Util
 			m_Name = name;
 			m_FileInfo = new XmlFileInfo(
 				fileName,
-				null as string,
+				null,
 				systemComponent,
 				isImportOnly);
 		}
@@ -174,10 +174,8 @@ namespace QuataTro.Util
 
 			if(filePath == null || filePath.Length == 0)
 			{
-				string s = 
-					"{0} has an null or empty file name and cannot be saved."; 
-				string w = String.Format(s, Name);
-				throw new GEFatalException(w);
+				throw new GEFatalException(String.Format(
+					"{0} has an null or empty file name and cannot be saved.", Name));
 			}
 			string fileName = XmlDocWriterEx.WriteToFile(target, filePath);
 
@@ -550,7 +548,7 @@ namespace QuataTro.Util
 
 		public DemandLoadObjectDictionaryEnumerator(IDictionary dloHash) 
 		{
-			m_ListionaryEnumerator = dloHash.GetEnumerator();
+			m_DictionaryEnumerator = dloHash.GetEnumerator();
 		}
 		#region Current
 
@@ -558,7 +556,7 @@ namespace QuataTro.Util
 		{
 			get 
 			{
-				return ((IDemandLoadObject) m_ListionaryEnumerator.Value).Target; 
+				return ((IDemandLoadObject) m_DictionaryEnumerator.Value).Target; 
 			}
 		}
 
@@ -567,20 +565,20 @@ namespace QuataTro.Util
 
 		#region IEnumerator
 
-		private IDictionaryEnumerator m_ListionaryEnumerator;
+		private IDictionaryEnumerator m_DictionaryEnumerator;
 
 		#region MoveNext
 
 		public bool MoveNext()
 		{
-			return m_ListionaryEnumerator.MoveNext(); 
+			return m_DictionaryEnumerator.MoveNext(); 
 		}
 		#endregion
 		#region Reset
 
 		public void Reset()
 		{
-			m_ListionaryEnumerator.Reset();
+			m_DictionaryEnumerator.Reset();
 		}
 		#endregion
 		#endregion
@@ -783,16 +781,14 @@ namespace QuataTro.Util
 
 		public void Remove(IDemandLoadObject item, bool deleteFileAtSave)
 		{
-			IDemandLoadObject dlo = item;
-
-			if(dlo == null)
+			if(item == null)
 			{
 				return;
 			}
-			m_List.Remove(dlo);
-			if(deleteFileAtSave && !dlo.FileInfo.IsImportOnly)
+			m_List.Remove(item);
+			if(deleteFileAtSave && !item.FileInfo.IsImportOnly)
 			{
-				string filePath = dlo.FileInfo.FilePath();
+				string filePath = item.FileInfo.FilePath();
 				if(!m_FilesToDelete.Contains(filePath))
 				{
 					m_FilesToDelete.Add(filePath);
