@@ -486,8 +486,7 @@ namespace Ixvevo.San.SanXpert
         /// <returns>the full path to the Customer's Reports Directory </returns>
         public static String ContactsReportDir(String strCustomerDir)
         { 
-            String strDir = Path.Combine(strCustomerDir, CustReportsDirName);
-            return strDir;
+            return Path.Combine(strCustomerDir, CustReportsDirName);
         }
     }
 }

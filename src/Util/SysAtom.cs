@@ -78,11 +78,9 @@ namespace Ixvevo.San.SanXpert
                 string lowerkey = key.ToLower();
                 if (m_values.ContainsKey(lowerkey))
                 {
-                    int x;
                     try
                     {
-                        x = (int)m_values[lowerkey];
-                        bRet = x;
+                        bRet = (int)m_values[lowerkey];
                     }
                     catch
                     {

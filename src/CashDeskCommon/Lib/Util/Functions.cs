@@ -146,9 +146,7 @@ public class Util
         string query = "SELECT * FROM Win32_PnPSignedDriver WHERE DeviceId = '" + id.Replace(@"\", @"\\").Replace("'", @"\'") + "'";
         using (var searcher = new ManagementObjectSearcher("root\\CIMV2", query))
         {
-            ManagementObjectCollection queryCollection = searcher.Get();
-
-            return queryCollection;
+            return searcher.Get();
         }
     }
 
@@ -163,9 +161,8 @@ public class Util
         byte[] asciiBytes = Encoding.Convert(unicode, ascii, unicodeBytes);
         char[] asciiChars = new char[ascii.GetCharCount(asciiBytes, 0, asciiBytes.Length)];
         ascii.GetChars(asciiBytes, 0, asciiBytes.Length, asciiChars, 0);
-        string asciiString = new string(asciiChars);
 
-        return asciiString;
+        return new string(asciiChars);
     }
 
     public static string GetStringEncode(string msg)
@@ -175,13 +172,10 @@ public class Util
 
     public static string GetStringUTF(string msg)
     {
-        string original = msg;
-
         var encoding = Encoding.UTF8; // Using UTF8
-        var encodedBytes = encoding.GetBytes(original);
-        var uft8 = encoding.GetString(encodedBytes);
+        var encodedBytes = encoding.GetBytes(msg);
 
-        return uft8;
+        return encoding.GetString(encodedBytes);
     }
 
     public static string ConvertToHexadecimal(string text)
