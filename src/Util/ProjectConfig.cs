@@ -106,9 +106,9 @@ namespace Ixvevo.San.SanXpert
 		{
 			get
 			{
-                string strProjectDir = System.IO.Path.Combine(SanXpertConfig.CustomersDir, m_strCustomerDir);
+                string strCustomerDir = System.IO.Path.Combine(SanXpertConfig.CustomersDir, m_strCustomerDir);
 
-                return System.IO.Path.Combine(strProjectDir, SanXpertConfig.SanProjectsDirName);
+                return System.IO.Path.Combine(strCustomerDir, SanXpertConfig.SanProjectsDirName);
             }
 		}
 
