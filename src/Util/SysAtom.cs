@@ -245,8 +245,8 @@ namespace Ixvevo.San.SanXpert
                 {
                     if (hMetricKey != null)
                     {
-                        String[] vlaues = hMetricKey.GetValueNames();
-                        foreach (String s in vlaues)
+                        String[] valueNames = hMetricKey.GetValueNames();
+                        foreach (String s in valueNames)
                         {
                             RegistryValueKind kind = hMetricKey.GetValueKind(s);
                             object ret;
