@@ -78,11 +78,9 @@ namespace Ixvevo.San.SanXpert
                 string lowerkey = key.ToLower();
                 if (m_values.ContainsKey(lowerkey))
                 {
-                    int x;
                     try
                     {
-                        x = (int)m_values[lowerkey];
-                        bRet = x;
+                        bRet = (int)m_values[lowerkey];
                     }
                     catch
                     {
@@ -247,8 +245,8 @@ namespace Ixvevo.San.SanXpert
                 {
                     if (hMetricKey != null)
                     {
-                        String[] vlaues = hMetricKey.GetValueNames();
-                        foreach (String s in vlaues)
+                        String[] valueNames = hMetricKey.GetValueNames();
+                        foreach (String s in valueNames)
                         {
                             RegistryValueKind kind = hMetricKey.GetValueKind(s);
                             object ret;
