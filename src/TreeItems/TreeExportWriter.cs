@@ -25,19 +25,19 @@ namespace QuataTro.Util
         public override void Write(string value)
         {
 
-            bool isIntoductoryDefinition = false;
+            bool needsQuotes = false;
             foreach (char aChar in value)
             {
                 if (Char.IsWhiteSpace(aChar) && value.IndexOf('\"') < 0)
                 {
-                    isIntoductoryDefinition = true;
+                    needsQuotes = true;
                     break;
                 }
             }
 
             // If the value needs to be quoted,
             // prepend it with a double quote...
-            if (isIntoductoryDefinition)
+            if (needsQuotes)
             {
                 base.Write('\"');
             }
@@ -46,7 +46,7 @@ namespace QuataTro.Util
             base.Write(value);
 
             // ...and lastly, if if required, a closing double quote on end.
-            if (isIntoductoryDefinition)
+            if (needsQuotes)
             {
                 base.Write('\"');
             }

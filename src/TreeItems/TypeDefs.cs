@@ -47,11 +47,11 @@ namespace QuataTro.Util
 
 		public string EnumAsString(string langcode)
 		{
-            string secondName = this.Description(langcode);
-            if (secondName == null || secondName == "")
-                secondName = this.Description("en");
+            string description = this.Description(langcode);
+            if (description == null || description == "")
+                description = this.Description("en");
 
-            string ret = string.Format("[V({0}) Name({1}) Desc({2})]  ", m_Value, m_EnumName, secondName);
+            string ret = string.Format("[V({0}) Name({1}) Desc({2})]  ", m_Value, m_EnumName, description);
 
             return ret;
 		}

@@ -469,16 +469,16 @@ namespace QuataTro.Util
 					if (inString) {
 						// The string may have had internal spaces in it requiring a + to continue it.
 						//
-						uint spackedPosition= input.Position;
-						char spacker= SkipWhiteSpace(input);
-						if (spacker == '+') {
+						uint afterQuotePosition= input.Position;
+						char nextChar= SkipWhiteSpace(input);
+						if (nextChar == '+') {
 							input.Read();
-							spacker= SkipWhiteSpace(input);
-							if (spacker == '\"') {
+							nextChar= SkipWhiteSpace(input);
+							if (nextChar == '\"') {
 								input.Read();
 								continue;
 							} else {
-								input.Position= spackedPosition;
+								input.Position= afterQuotePosition;
 							}
 						}
 

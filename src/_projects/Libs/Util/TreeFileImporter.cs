@@ -443,8 +443,8 @@ namespace QuataTro.Util
 					if (file_version == null) return null;
 
 					// Read the version information from the .TRE file.
-					int temp1 = file_version.IndexOf(" V", 1);
-					string fileV = file_version.Substring(temp1 + 1, file_version.Length - temp1 - 2);
+					int versionStart = file_version.IndexOf(" V", 1);
+					string fileV = file_version.Substring(versionStart + 1, file_version.Length - versionStart - 2);
 					TreeItem.CurrentFileVersion = fileV;
 
 
@@ -641,8 +641,8 @@ namespace QuataTro.Util
 			if (file_version == null) return null;
 
 			// Read the version information from the .TRE file.
-			int temp1 = file_version.IndexOf(" V", 1);
-			string tFileV = file_version.Substring(temp1 + 1, file_version.Length - temp1 - 2);
+			int versionStart = file_version.IndexOf(" V", 1);
+			string tFileV = file_version.Substring(versionStart + 1, file_version.Length - versionStart - 2);
 			return tFileV;
 		}//ReadTreeFileVersion
 	}//class TreeFileImporter

@@ -137,16 +137,16 @@ namespace QuataTro.Util
 		   	 else if (options == XmlOptions.Compressed)
 			   {
              outFilePathName = Path.ChangeExtension(filePath,".cxml");
-             FileStream fs1 = new FileStream(outFilePathName, FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.Read);
-             GEZipOutputStream os1 = new GEZipOutputStream(fs1);
-             os1.SetLevel(9);
+             FileStream fs = new FileStream(outFilePathName, FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.Read);
+             GEZipOutputStream os = new GEZipOutputStream(fs);
+             os.SetLevel(9);
              ZipEntry entry = new ZipEntry(fileName);
              entry.CompressionMethod = CompressionMethod.Deflated;
-             os1.PutNextEntry(entry);
-             TempMemoryStream tm1 = new TempMemoryStream(os1, true);
-             XmlTextWriterEx xw1 = new XmlTextWriterEx(tm1, encoding, outFilePathName);
+             os.PutNextEntry(entry);
+             TempMemoryStream tm = new TempMemoryStream(os, true);
+             XmlTextWriterEx xw = new XmlTextWriterEx(tm, encoding, outFilePathName);
              XmlTextWriter.m_FilesWritten.Add(outFilePathName);
-			       return xw1;
+			       return xw;
 			   }
 		   	 else if (options == XmlOptions.Encrypted)
 			   {
