@@ -14,7 +14,7 @@ namespace QuataTro.Util
         public XmlTextReaderEx(System.IO.Stream input)
             : base(input)
         {
-            m_ElementNames.Insert(0, (object)null);
+            m_ElementNames.Insert(0, null);
             m_DelegateReader = null;
             m_SourceStream = input;
 
@@ -29,7 +29,7 @@ namespace QuataTro.Util
         public XmlTextReaderEx(System.IO.Stream input, IProgressBar progressBar)
             : base(input, progressBar)
         {
-            m_ElementNames.Insert(0, (object)null);
+            m_ElementNames.Insert(0, null);
             m_DelegateReader = null;
             m_SourceStream = input;
 
@@ -44,7 +44,7 @@ namespace QuataTro.Util
         protected XmlTextReaderEx(string url)
             : base(url)
         {
-            m_ElementNames.Insert(0, (object)null);
+            m_ElementNames.Insert(0, null);
             m_FileName = url;
             m_DelegateReader = null;
             m_SourceStream = null;
@@ -53,7 +53,7 @@ namespace QuataTro.Util
         public XmlTextReaderEx(System.IO.TextReader input)
             : base(input)
         {
-            m_ElementNames.Insert(0, (object)null);
+            m_ElementNames.Insert(0, null);
             m_DelegateReader = null;
             m_SourceStream = null;
         }
