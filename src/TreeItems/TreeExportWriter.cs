@@ -71,7 +71,7 @@ namespace QuataTro.Util
             //Crank through the rest of the data, array by array, char by char writing newlines and tabs where appropriate
             StringBuilder buffer = new StringBuilder(dataStream.Length / 10);
             int NumOpenTags = 0;
-            for (char currentChar = (char)src.Read(); currentChar != 65535; currentChar = (char)src.Read())
+            for (char currentChar = (char)src.Read(); currentChar != char.MaxValue; currentChar = (char)src.Read())
             {
                 //Are we ready to write a newline? Is so...
                 switch (currentChar)

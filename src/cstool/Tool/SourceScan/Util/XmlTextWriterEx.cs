@@ -6,6 +6,7 @@ using System.Text;
 
 using QuataTro.Automation;
 using ICSharpCode.SharpZipLib.Zip;
+using ICSharpCode.SharpZipLib.Zip.Compression;
 
 namespace QuataTro.Util
 {
@@ -139,7 +140,7 @@ namespace QuataTro.Util
              outFilePathName = Path.ChangeExtension(filePath,".cxml");
              FileStream fs = new FileStream(outFilePathName, FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.Read);
              GEZipOutputStream os = new GEZipOutputStream(fs);
-             os.SetLevel(9);
+             os.SetLevel(Deflater.BEST_COMPRESSION);
              ZipEntry entry = new ZipEntry(fileName);
              entry.CompressionMethod = CompressionMethod.Deflated;
              os.PutNextEntry(entry);
