@@ -51,9 +51,7 @@ namespace QuataTro.Util
             if (description == null || description == "")
                 description = this.Description("en");
 
-            string ret = string.Format("[V({0}) Name({1}) Desc({2})]  ", m_Value, m_EnumName, description);
-
-            return ret;
+            return string.Format("[V({0}) Name({1}) Desc({2})]  ", m_Value, m_EnumName, description);
 		}
 		public EnumElem(string enumName, string enumValue, string enumDesc)
 		{

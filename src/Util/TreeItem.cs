@@ -1169,7 +1169,7 @@ namespace QuataTro.Util
 			}
 			string result= sb.ToString().Replace("`n", "\r\n");
 			Remove(subKey);
-			return result.ToString();
+			return result;
 		}
 
 		/// <summary>
@@ -1309,8 +1309,7 @@ namespace QuataTro.Util
 			}
 			
 			try {
-				Enum result= Enum.Parse(enumType, rawValue, true) as Enum;
-				return result;
+				return Enum.Parse(enumType, rawValue, true) as Enum;
 			} catch (Exception e) {
 				errorContext.ReportError(Location, ErrorType.Critical, e.Message);
 				return defaultValue;
@@ -1341,8 +1340,7 @@ namespace QuataTro.Util
 			}
 
 			try {
-				IPAddress address= IPAddress.Parse(rawAddress);
-				return address;
+				return IPAddress.Parse(rawAddress);
 			} catch (FormatException e) {
 				if (resolve) {
 					try {

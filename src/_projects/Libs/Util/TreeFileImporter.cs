@@ -444,8 +444,7 @@ namespace QuataTro.Util
 
 					// Read the version information from the .TRE file.
 					int versionStart = file_version.IndexOf(" V", 1);
-					string fileV = file_version.Substring(versionStart + 1, file_version.Length - versionStart - 2);
-					TreeItem.CurrentFileVersion = fileV;
+					TreeItem.CurrentFileVersion = file_version.Substring(versionStart + 1, file_version.Length - versionStart - 2);
 
 
 					string keyword = file_version.Substring( 1, file_version.IndexOf(" V", 1) - 1 );
@@ -642,8 +641,7 @@ namespace QuataTro.Util
 
 			// Read the version information from the .TRE file.
 			int versionStart = file_version.IndexOf(" V", 1);
-			string tFileV = file_version.Substring(versionStart + 1, file_version.Length - versionStart - 2);
-			return tFileV;
+			return file_version.Substring(versionStart + 1, file_version.Length - versionStart - 2);
 		}//ReadTreeFileVersion
 	}//class TreeFileImporter
 

@@ -146,13 +146,11 @@ namespace QuataTro.Util
                 {
                     if(this.MinVersion != null && Version.Parse(curVersion) < Version.Parse(this.MinVersion))
                     {
-                        string outputString = GEExceptionResources.XmlDocVersionLessThanMin;
-                        throw new GEException(outputString, new Object[] {curVersion, this.MinVersion});
+                        throw new GEException(GEExceptionResources.XmlDocVersionLessThanMin, new Object[] {curVersion, this.MinVersion});
                     }
                     if(this.MaxVersion != null && Version.Parse(curVersion) > Version.Parse(this.MaxVersion))
                     {
-                        string outputString = GEExceptionResources.XmlDocVersionGreaterThanMax;
-                        throw new GEException(outputString, new Object[] {curVersion, this.MaxVersion});
+                        throw new GEException(GEExceptionResources.XmlDocVersionGreaterThanMax, new Object[] {curVersion, this.MaxVersion});
                     }
                 }
             }

@@ -47,14 +47,12 @@ namespace QuataTro.Util
 
 	  public static XmlTextWriterEx Create(System.IO.TextWriter w)
 	  {
-		  XmlTextWriterEx xwx = new XmlTextWriterEx(w); // the subclass instance
-		  return xwx;
+		  return new XmlTextWriterEx(w); // the subclass instance
 	  }
 
     public static XmlTextWriterEx Create(System.IO.Stream outStream, System.Text.Encoding encoding)
     {
-      XmlTextWriterEx xwx = new XmlTextWriterEx(outStream, encoding, ""); // the subclass instance
-      return xwx;
+      return new XmlTextWriterEx(outStream, encoding, ""); // the subclass instance
     }
 
 		public static XmlTextWriterEx Create(string filePath) // The file path to create and open.
@@ -165,8 +163,7 @@ namespace QuataTro.Util
 			}
 			catch (Exception e)
 			{
-				string outputString = GEExceptionResources.FileCreateError;
-				throw new GEException(outputString, e, new object[] { outFilePathName });
+				throw new GEException(GEExceptionResources.FileCreateError, e, new object[] { outFilePathName });
 			}
 		}
 
