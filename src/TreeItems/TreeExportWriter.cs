@@ -25,19 +25,19 @@ namespace QuataTro.Util
         public override void Write(string value)
         {
 
-            bool isIntoductoryDefinition = false;
+            bool needsQuotes = false;
             foreach (char aChar in value)
             {
                 if (Char.IsWhiteSpace(aChar) && value.IndexOf('\"') < 0)
                 {
-                    isIntoductoryDefinition = true;
+                    needsQuotes = true;
                     break;
                 }
             }
 
             // If the value needs to be quoted,
             // prepend it with a double quote...
-            if (isIntoductoryDefinition)
+            if (needsQuotes)
             {
                 base.Write('\"');
             }
@@ -46,7 +46,7 @@ namespace QuataTro.Util
             base.Write(value);
 
             // ...and lastly, if if required, a closing double quote on end.
-            if (isIntoductoryDefinition)
+            if (needsQuotes)
             {
                 base.Write('\"');
             }
@@ -71,7 +71,7 @@ namespace QuataTro.Util
             //Crank through the rest of the data, array by array, char by char writing newlines and tabs where appropriate
             StringBuilder buffer = new StringBuilder(dataStream.Length / 10);
             int NumOpenTags = 0;
-            for (char currentChar = (char)src.Read(); currentChar != 65535; currentChar = (char)src.Read())
+            for (char currentChar = (char)src.Read(); currentChar != char.MaxValue; currentChar = (char)src.Read())
             {
                 //Are we ready to write a newline? Is so...
                 switch (currentChar)

@@ -443,9 +443,8 @@ namespace QuataTro.Util
 					if (file_version == null) return null;
 
 					// Read the version information from the .TRE file.
-					int temp1 = file_version.IndexOf(" V", 1);
-					string fileV = file_version.Substring(temp1 + 1, file_version.Length - temp1 - 2);
-					TreeItem.CurrentFileVersion = fileV;
+					int versionStart = file_version.IndexOf(" V", 1);
+					TreeItem.CurrentFileVersion = file_version.Substring(versionStart + 1, file_version.Length - versionStart - 2);
 
 
 					string keyword = file_version.Substring( 1, file_version.IndexOf(" V", 1) - 1 );
@@ -641,9 +640,8 @@ namespace QuataTro.Util
 			if (file_version == null) return null;
 
 			// Read the version information from the .TRE file.
-			int temp1 = file_version.IndexOf(" V", 1);
-			string tFileV = file_version.Substring(temp1 + 1, file_version.Length - temp1 - 2);
-			return tFileV;
+			int versionStart = file_version.IndexOf(" V", 1);
+			return file_version.Substring(versionStart + 1, file_version.Length - versionStart - 2);
 		}//ReadTreeFileVersion
 	}//class TreeFileImporter
 

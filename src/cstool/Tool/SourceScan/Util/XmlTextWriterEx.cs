@@ -6,6 +6,7 @@ using System.Text;
 
 using QuataTro.Automation;
 using ICSharpCode.SharpZipLib.Zip;
+using ICSharpCode.SharpZipLib.Zip.Compression;
 
 namespace QuataTro.Util
 {
@@ -46,14 +47,12 @@ namespace QuataTro.Util
 
 	  public static XmlTextWriterEx Create(System.IO.TextWriter w)
 	  {
-		  XmlTextWriterEx xwx = new XmlTextWriterEx(w); // the subclass instance
-		  return xwx;
+		  return new XmlTextWriterEx(w); // the subclass instance
 	  }
 
     public static XmlTextWriterEx Create(System.IO.Stream outStream, System.Text.Encoding encoding)
     {
-      XmlTextWriterEx xwx = new XmlTextWriterEx(outStream, encoding, ""); // the subclass instance
-      return xwx;
+      return new XmlTextWriterEx(outStream, encoding, ""); // the subclass instance
     }
 
 		public static XmlTextWriterEx Create(string filePath) // The file path to create and open.
@@ -137,16 +136,16 @@ namespace QuataTro.Util
 		   	 else if (options == XmlOptions.Compressed)
 			   {
              outFilePathName = Path.ChangeExtension(filePath,".cxml");
-             FileStream fs1 = new FileStream(outFilePathName, FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.Read);
-             GEZipOutputStream os1 = new GEZipOutputStream(fs1);
-             os1.SetLevel(9);
+             FileStream fs = new FileStream(outFilePathName, FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.Read);
+             GEZipOutputStream os = new GEZipOutputStream(fs);
+             os.SetLevel(Deflater.BEST_COMPRESSION);
              ZipEntry entry = new ZipEntry(fileName);
              entry.CompressionMethod = CompressionMethod.Deflated;
-             os1.PutNextEntry(entry);
-             TempMemoryStream tm1 = new TempMemoryStream(os1, true);
-             XmlTextWriterEx xw1 = new XmlTextWriterEx(tm1, encoding, outFilePathName);
+             os.PutNextEntry(entry);
+             TempMemoryStream tm = new TempMemoryStream(os, true);
+             XmlTextWriterEx xw = new XmlTextWriterEx(tm, encoding, outFilePathName);
              XmlTextWriter.m_FilesWritten.Add(outFilePathName);
-			       return xw1;
+			       return xw;
 			   }
 		   	 else if (options == XmlOptions.Encrypted)
 			   {
@@ -164,8 +163,7 @@ namespace QuataTro.Util
 			}
 			catch (Exception e)
 			{
-				string outputString = GEExceptionResources.FileCreateError;
-				throw new GEException(outputString, e, new object[] { outFilePathName });
+				throw new GEException(GEExceptionResources.FileCreateError, e, new object[] { outFilePathName });
 			}
 		}
 
