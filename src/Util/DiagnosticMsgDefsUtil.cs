@@ -77,7 +77,7 @@ namespace QuataTro.Util
                 
 						if (versionsDirectories.Length == 0)
 						{
-							throw new CallaLix(ExceptionResources.LibraryVersionNotFound, ioPath);
+							throw new GEException(ExceptionResources.LibraryVersionNotFound, ioPath);
 						}
 						// sort the directoryArray and get the last element, in theory the latest version.
 						Array.Sort(versionsDirectories);
@@ -99,7 +99,7 @@ namespace QuataTro.Util
 						}
 						catch  (FileNotFoundException)
 						{
-							throw new CallaLix(ExceptionResources.LibraryItemNotFound, filename);
+							throw new GEException(ExceptionResources.LibraryItemNotFound, filename);
 						}
 					}
 					//
@@ -128,15 +128,15 @@ namespace QuataTro.Util
 			}
 			catch (DirectoryNotFoundException)
 			{
-				throw new CallaLix(ExceptionResources.LibraryItemNotFound, libDir);
+				throw new GEException(ExceptionResources.LibraryItemNotFound, libDir);
 			}
-			catch (CallaLix)
+			catch (GEException)
 			{
 				throw;
 			}
 			catch (Exception e)
 			{
-				throw new CallaLix(ExceptionResources.IOAssemblyLoadError, e.Message);
+				throw new GEException(ExceptionResources.IOAssemblyLoadError, e.Message);
 			}
 
 			return loadedIOModules;
@@ -192,7 +192,7 @@ namespace QuataTro.Util
 
 					if (versionsDirectories.Length == 0)
 					{
-						throw new CallaLix(ExceptionResources.LibraryVersionNotFound, ioPath);
+						throw new GEException(ExceptionResources.LibraryVersionNotFound, ioPath);
 					}
 					// sort the directoryArray and get the last element, in theory the latest version.
 					Array.Sort(versionsDirectories);
@@ -206,7 +206,7 @@ namespace QuataTro.Util
 					libVersion = libVersionSubStrings[libVersionSubStrings.Length-1];
 					if (libVersion.Length > 10)
 					{
-						throw new CallaLix(ExceptionResources.InvalidLibraryDirectory, versionsDirectories);
+						throw new GEException(ExceptionResources.InvalidLibraryDirectory, versionsDirectories);
 					}
 
 					filename = dirname + "\\" + sControllerDLLName + ".dll";
@@ -218,7 +218,7 @@ namespace QuataTro.Util
 					}
 					catch  (FileNotFoundException)
 					{
-						throw new CallaLix(ExceptionResources.LibraryItemNotFound, filename);
+						throw new GEException(ExceptionResources.LibraryItemNotFound, filename);
 					}
 				}
 
@@ -235,15 +235,15 @@ namespace QuataTro.Util
 			}
 			catch (DirectoryNotFoundException)
 			{
-				throw new CallaLix(ExceptionResources.LibraryItemNotFound, InstallInfo.DistributedIODirectory);
+				throw new GEException(ExceptionResources.LibraryItemNotFound, InstallInfo.DistributedIODirectory);
 			}
-			catch (CallaLix)
+			catch (GEException)
 			{
 				throw;
 			}
 			catch (Exception e)
 			{
-				throw new CallaLix(ExceptionResources.IOAssemblyLoadError, e.Message);
+				throw new GEException(ExceptionResources.IOAssemblyLoadError, e.Message);
 			}
 
 			return loadedIOModules;

@@ -343,8 +343,8 @@ namespace QuataTro.Util
 
 		public static int GetPackLogicalNum(IIoPack pack, ILanModule module)
 		{
-			CallaLix.CheckForNullArgument(pack, "pack");
-			CallaLix.CheckForNullArgument(module, "module");
+			GEException.CheckForNullArgument(pack, "pack");
+			GEException.CheckForNullArgument(module, "module");
 			int logicalNum = 0;
 			for(int i=0; i<module.IoPacks.Length; i++)
 			{
@@ -367,8 +367,8 @@ namespace QuataTro.Util
 		/// <returns></returns>
 		public static int PackProducerID(IIoPack pack, ILanModule module)
 		{
-			CallaLix.CheckForNullArgument(pack, "pack");
-			CallaLix.CheckForNullArgument(module, "module");
+			GEException.CheckForNullArgument(pack, "pack");
+			GEException.CheckForNullArgument(module, "module");
 			if (module != null && module.IoRedundancy == IoRedundancy.SystemSensing && DeviceUtil.GetPackLogicalNum(pack,module) == 2)
 			{
 				return module.ModuleId + 100;
@@ -390,8 +390,8 @@ namespace QuataTro.Util
 		/// empty string if error.</returns>
         public static string CreateUniqueModuleValue(IDistributedIO distributedIO, ILanModule module, IIoPack pack)
         {
-            CallaLix.CheckForNullArgument(distributedIO, "distributedIO");
-            CallaLix.CheckForNullArgument(module, "module");
+            GEException.CheckForNullArgument(distributedIO, "distributedIO");
+            GEException.CheckForNullArgument(module, "module");
 			/* The idea is to check the existing I/O Pack Locations and TB Attachment points to make sure we
 			 * don't generate a location that is too close for comfort for automatically created I/O Packs. 
 			 * For instance, ifthere are alreadyan I/O Pack with an S101 address, a new pack on rack 1 would try
@@ -549,7 +549,7 @@ namespace QuataTro.Util
 				}
 				catch(System.IO.FileNotFoundException fne)
 				{
-                    throw new CallaLix(ExceptionResources.ProductVersionNotInstalled, 
+                    throw new GEException(ExceptionResources.ProductVersionNotInstalled, 
                         fne, ComponentType.MarkVIe, version);
 				}
 				Type[] typeArray = ass.GetTypes();
@@ -597,7 +597,7 @@ namespace QuataTro.Util
             }
             catch (System.IO.FileNotFoundException)
             {
-                CallaLix ge = new CallaLix(
+                GEException ge = new GEException(
                     ExceptionResources.ProductVersionNotInstalled,
                     new object[]{ComponentType.MarkVIe, version});
                 ge.UserData = ComponentType.MarkVIe + "|" + version + "| ";
@@ -655,7 +655,7 @@ namespace QuataTro.Util
 				}
 				catch(System.IO.FileNotFoundException fne)
 				{
-                    throw new CallaLix(ExceptionResources.ProductVersionNotInstalled, 
+                    throw new GEException(ExceptionResources.ProductVersionNotInstalled, 
                         fne, ComponentType.MarkVIe, version);
 				}
 				Type[] typeArray = ass.GetTypes();
