@@ -33,11 +33,11 @@ namespace QuataTro.Util
 		public static string MakeLengthEqualTo(string str,float lengthInInches, Graphics dc, Font Fnt)
 		{
 			
-			GraphicsState ortigenalState = dc.Save();
+			GraphicsState originalState = dc.Save();
 			dc.PageUnit = GraphicsUnit.Inch;
 			dc.PageScale = 1.0f;
 			string retVal = MakeLengthEqualTo2(str ,lengthInInches , dc, Fnt);
-			dc.Restore(ortigenalState);
+			dc.Restore(originalState);
 			return retVal; 
 		}
 
@@ -51,7 +51,7 @@ namespace QuataTro.Util
 			ArrayList splitedStringList = new ArrayList(); 
 			ArrayList splitedWordList = new ArrayList(); 
 			ArrayList FinalList = new ArrayList(); 
-			GraphicsState ortigenalState = dc.Save();
+			GraphicsState originalState = dc.Save();
 			dc.PageUnit = GraphicsUnit.Inch;
 			dc.PageScale = 1.0f;
 			string TempString = StringToUsed.Trim();
@@ -115,7 +115,7 @@ namespace QuataTro.Util
 					resultList.Add(oneLine);
 				}
 			}
-			dc.Restore(ortigenalState);
+			dc.Restore(originalState);
 			return (string[])resultList.ToArray(typeof(string));
 			
 		}
