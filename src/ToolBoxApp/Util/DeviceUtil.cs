@@ -56,9 +56,8 @@ namespace QuataTro.Util
 			dc.PageScale = 1.0f;
 			string TempString = StringToUsed.Trim();
 			float strLength = LineWidthInInches;
-			string M = TempString;
-			ArrayList D = new ArrayList(M.Split(new char[2]{'\r','\n'}));
-			foreach (string str in D) 
+			ArrayList splitLines = new ArrayList(TempString.Split(new char[2]{'\r','\n'}));
+			foreach (string str in splitLines) 
 			{
 				if (str != string.Empty)
 				{
