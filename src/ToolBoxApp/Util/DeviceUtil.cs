@@ -286,11 +286,11 @@ namespace QuataTro.Util
 					{
 						if (withJack && pack.TBConnection != null && pack.TBConnection != string.Empty)
 						{
-							label = string.Format(UtilResources.IoPackCommonName1, Convert.ToChar((int)'R'+ioRank), pack.TBConnection);
+							label = string.Format(UtilResources.IoPackCommonName1, Convert.ToChar('R'+ioRank), pack.TBConnection);
 						}
 						else
 						{	//In VSPU's LAN_PackList, rack 0 is always ranked with an 'R'
-							label = string.Format(UtilResources.IoPackCommonName2, Convert.ToChar((int)'R'+ioRank));
+							label = string.Format(UtilResources.IoPackCommonName2, Convert.ToChar('R'+ioRank));
 						}
 					}
 					else //If for some reason the rank could not be found, use the Host Name as the label
