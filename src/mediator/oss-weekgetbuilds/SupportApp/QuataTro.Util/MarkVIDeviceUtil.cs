@@ -258,8 +258,8 @@ namespace QuataTro.Util
 				return (VMESize)boardLibNameDict[boardFullLibraryName];
 			else
 			{
-				string asmFltSubsysBrd;
-				int crntDllIdx;
+				string boardShortName;
+				int underscoreIndex;
 				string[] boardFullLibraryNameArray;
 
 				// Get any matching board from the dictionary, given only the board name.	
@@ -268,11 +268,11 @@ namespace QuataTro.Util
 					ArrayList boardShortNames = new ArrayList();
 					foreach(DictionaryEntry entry in boardLibNameDict)
 					{
-						asmFltSubsysBrd = string.Empty; 
-						crntDllIdx = entry.Key.ToString().IndexOf("_"); 
-						if (crntDllIdx != -1)
-							asmFltSubsysBrd = entry.Key.ToString().Substring(0, crntDllIdx);
-						if (asmFltSubsysBrd.ToUpper() == boardFullLibraryName)
+						boardShortName = string.Empty; 
+						underscoreIndex = entry.Key.ToString().IndexOf("_"); 
+						if (underscoreIndex != -1)
+							boardShortName = entry.Key.ToString().Substring(0, underscoreIndex);
+						if (boardShortName.ToUpper() == boardFullLibraryName)
 							boardShortNames.Add(entry.Key.ToString());
 					} 
 
@@ -323,8 +323,8 @@ namespace QuataTro.Util
 				return (HwModuleSubType)boardLibNameDict[boardFullLibraryName];
 			else
 			{
-				string asmFltSubsysBrd;
-				int crntDllIdx;
+				string boardShortName;
+				int underscoreIndex;
 				string[] boardFullLibraryNameArray;
 
 				// Get any matching board from the dictionary, given only the board name.	
@@ -333,11 +333,11 @@ namespace QuataTro.Util
 					ArrayList boardShortNames = new ArrayList();
 					foreach(DictionaryEntry entry in boardLibNameDict)
 					{
-						asmFltSubsysBrd = string.Empty; 
-						crntDllIdx = entry.Key.ToString().IndexOf("_"); 
-						if (crntDllIdx != -1)
-							asmFltSubsysBrd = entry.Key.ToString().Substring(0, crntDllIdx);
-						if (asmFltSubsysBrd.ToUpper() == boardFullLibraryName)
+						boardShortName = string.Empty; 
+						underscoreIndex = entry.Key.ToString().IndexOf("_"); 
+						if (underscoreIndex != -1)
+							boardShortName = entry.Key.ToString().Substring(0, underscoreIndex);
+						if (boardShortName.ToUpper() == boardFullLibraryName)
 							boardShortNames.Add(entry.Key.ToString());
 					} 
 
