@@ -223,8 +223,8 @@ namespace QuataTro.Util
 						boardFullLibraryNameArray = (string[])boardShortNames.ToArray(typeof(string));
 						Array.Sort(boardFullLibraryNameArray, CompareUniqueLibraryKeys);
 						Array.Reverse(boardFullLibraryNameArray);
-						if (boardLibNameDict.ContainsKey(boardFullLibraryNameArray[0].ToString()))
-							return boardLibNameDict[boardFullLibraryNameArray[0].ToString()];
+						if (boardLibNameDict.ContainsKey(boardFullLibraryNameArray[0]))
+							return boardLibNameDict[boardFullLibraryNameArray[0]];
 					}
 
 					return String.Empty;
@@ -286,8 +286,8 @@ namespace QuataTro.Util
 						boardFullLibraryNameArray = (string[])boardShortNames.ToArray(typeof(string));
 						Array.Sort(boardFullLibraryNameArray, CompareUniqueLibraryKeys);
 						Array.Reverse(boardFullLibraryNameArray);
-						if (boardLibNameDict.Contains(boardFullLibraryNameArray[0].ToString()))
-							return (VMESize)boardLibNameDict[boardFullLibraryNameArray[0].ToString()];
+						if (boardLibNameDict.Contains(boardFullLibraryNameArray[0]))
+							return (VMESize)boardLibNameDict[boardFullLibraryNameArray[0]];
 					}
 
 					// Default to double.
@@ -351,8 +351,8 @@ namespace QuataTro.Util
 						boardFullLibraryNameArray = (string[])boardShortNames.ToArray(typeof(string));
 						Array.Sort(boardFullLibraryNameArray, CompareUniqueLibraryKeys);
 						Array.Reverse(boardFullLibraryNameArray);
-						if (boardLibNameDict.Contains(boardFullLibraryNameArray[0].ToString()))
-							return (HwModuleSubType)boardLibNameDict[boardFullLibraryNameArray[0].ToString()];
+						if (boardLibNameDict.Contains(boardFullLibraryNameArray[0]))
+							return (HwModuleSubType)boardLibNameDict[boardFullLibraryNameArray[0]];
 					}
 
 					// Default to communication.
