@@ -54,8 +54,8 @@ namespace QuataTro.Util
 					{	// and the byte name and length is the same (i.e. _1, _2, or _3)
 						if (crntPoint.Name.Substring( 0, crntPoint.Name.Length -1 ) == otherPoint.Name.Substring( 0, otherPoint.Name.Length -1 ))
 						{	// and it's in the right numerical range
-							char rChar = (char)(crntPoint.Name.ToUpper()[crntPoint.Name.Length -1]);
-							char sChar = (char)(otherPoint.Name.ToUpper()[otherPoint.Name.Length -1]);
+							char rChar = crntPoint.Name.ToUpper()[crntPoint.Name.Length -1];
+							char sChar = otherPoint.Name.ToUpper()[otherPoint.Name.Length -1];
 							if ( 'R' <= rChar && rChar <= 'T' && 'R' <= sChar && sChar <= 'T' )
 							{	// sort by the character at the end of the name (R, S, or T)
 								if( rChar < sChar )
