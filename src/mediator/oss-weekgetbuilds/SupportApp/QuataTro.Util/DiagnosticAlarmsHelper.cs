@@ -414,7 +414,6 @@ namespace QuataTro.Util
       ArrayList retList = new ArrayList();
       bool err = false;
 
-      Type LIBRARYTYPE = classType;
       System.Collections.ICollection diags = null;
 
       if (wantCommon)
@@ -458,7 +457,7 @@ namespace QuataTro.Util
       {
         try
         {
-          PropertyInfo localDiags = LIBRARYTYPE.GetProperty("LocalDiagnostics");
+          PropertyInfo localDiags = classType.GetProperty("LocalDiagnostics");
           if (localDiags == null)
           {
             err = true;
