@@ -129,8 +129,6 @@ namespace QuataTro.Util
             List<string> compatCodeList = null;
             Dictionary<string, Version> compatCode_Revision = null;
             Dictionary<string, Version> newCompatCode_Revision = null;
-            Dictionary<string, List<string>> installedModule_CompatCodeMap = m_InstalledModule_CompatCodeMap;
-            Dictionary<string, Dictionary<string, Version>> installedModule_CompatCode_RevisionMap = m_InstalledModule_CompatCode_RevisionMap;
             
             char[] delimiter;
             bool isValid = false;
@@ -152,11 +150,11 @@ namespace QuataTro.Util
                         isValid = Int32.TryParse(moduleConfigCompatCode, out usedConfigCompatCode);
                         if (isValid)
                         {
-                            if (installedModule_CompatCodeMap.ContainsKey(pair.Key.Substring(0, 4)))
+                            if (m_InstalledModule_CompatCodeMap.ContainsKey(pair.Key.Substring(0, 4)))
                             {
                                 NewCompatCodeList = new List<string>();
                                 newCompatCode_Revision = new Dictionary<string, Version>();
-                                compatCodeList = installedModule_CompatCodeMap[pair.Key.Substring(0, 4)];
+                                compatCodeList = m_InstalledModule_CompatCodeMap[pair.Key.Substring(0, 4)];
                                 foreach (string installedCompatCode in compatCodeList)
                                 {
                                     data = installedCompatCode.Split(delimiter);
@@ -176,9 +174,9 @@ namespace QuataTro.Util
                                                     (usedInstalledConfigCompatCode > usedConfigCompatCode))
                                                 {
                                                     NewCompatCodeList.Add(installedCompatCode);
-                                                    if (installedModule_CompatCode_RevisionMap.ContainsKey(pair.Key.Substring(0, 4)))
+                                                    if (m_InstalledModule_CompatCode_RevisionMap.ContainsKey(pair.Key.Substring(0, 4)))
                                                     {
-                                                        compatCode_Revision = installedModule_CompatCode_RevisionMap[pair.Key.Substring(0, 4)];
+                                                        compatCode_Revision = m_InstalledModule_CompatCode_RevisionMap[pair.Key.Substring(0, 4)];
                                                         newCompatCode_Revision.Add(installedCompatCode, compatCode_Revision[installedCompatCode]);
                                                     }
                                                 }
