@@ -752,8 +752,7 @@ namespace QuataTro.Util.Compare
 
         private void SetChannel(ModuleDetailNode moduleDetailNodeObj, ChannelDetailNode channelDetailNodeobj, int iChannelCount)
         {
-            int i = iChannelCount;
-            switch (i)
+            switch (iChannelCount)
             {
                 case 0:
                 channelDetailNodeobj.ChannelName = "R";
