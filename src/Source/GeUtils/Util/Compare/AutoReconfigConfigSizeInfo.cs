@@ -822,7 +822,7 @@ namespace QuataTro.Util.Compare
 
         private void PrepareGroupAndModuleDetailMap()
         {
-            Dictionary<string, string> m_Category_Path_Map = null;
+            Dictionary<string, string> category_Path_Map = null;
             List<string> hostNames = null;
             string[] categories = { "BASELOAD", "BOOTLOAD", "FIRMWARE" };
             string packName = null;
@@ -871,14 +871,14 @@ namespace QuataTro.Util.Compare
                 
                 foreach (KeyValuePair<string, IIOPackHardwareFormInfo> availableHF in lanModuleObj.AvailableHardwareForms)
                 {
-                    m_Category_Path_Map = new Dictionary<string, string>();
+                    category_Path_Map = new Dictionary<string, string>();
                     IIOPackHardwareFormInfo hf = availableHF.Value;
                     if (hf.BaseloadFile != null && hf.BaseloadFile.Trim().Length > 0)
                     {
                         filePaths = Directory.GetFiles(lanModuleObj.LibraryPath, "*" + hf.BaseloadFile);
                         if (filePaths != null && filePaths.Length != 0)
                         {
-                            m_Category_Path_Map.Add(categories[0], filePaths[0]);
+                            category_Path_Map.Add(categories[0], filePaths[0]);
                         }
                     }
                     if (hf.BootloadFile != null && hf.BootloadFile.Trim().Length > 0)
@@ -886,7 +886,7 @@ namespace QuataTro.Util.Compare
                         filePaths = Directory.GetFiles(lanModuleObj.LibraryPath, "*" + hf.BootloadFile);
                         if (filePaths != null && filePaths.Length != 0)
                         {
-                            m_Category_Path_Map.Add(categories[1], filePaths[0]);
+                            category_Path_Map.Add(categories[1], filePaths[0]);
                         }
                     }
                     if (hf.FirmwareFile != null && hf.FirmwareFile.Trim().Length > 0)
@@ -894,23 +894,23 @@ namespace QuataTro.Util.Compare
                         filePaths = Directory.GetFiles(lanModuleObj.LibraryPath, "*" + hf.FirmwareFile);
                         if (filePaths != null && filePaths.Length != 0)
                         {
-                            m_Category_Path_Map.Add(categories[2], filePaths[0]);
+                            category_Path_Map.Add(categories[2], filePaths[0]);
                         }
                     }
 
-                if (hf.ProcessorType != null && hf.ProcessorType.Trim().Length != 0 && m_Category_Path_Map != null && m_Category_Path_Map.Count != 0)
+                if (hf.ProcessorType != null && hf.ProcessorType.Trim().Length != 0 && category_Path_Map != null && category_Path_Map.Count != 0)
                     {
                         string temp = lanModuleObj.LibraryClassName.Substring(0, lanModuleObj.LibraryClassName.IndexOf("_"));
                         string processorType = temp + hf.HardwareForm;
                         if (moduleDetail_obj.ProcesorType__BaseBootFirm_FilePaths_Map__Map.ContainsKey(processorType) == false)
                         {
-                            moduleDetail_obj.ProcesorType__BaseBootFirm_FilePaths_Map__Map.Add(processorType, m_Category_Path_Map);
+                            moduleDetail_obj.ProcesorType__BaseBootFirm_FilePaths_Map__Map.Add(processorType, category_Path_Map);
                             moduleDetail_obj.ProcessorTypes.Add(processorType);
                         }
                         else
                         {
                             moduleDetail_obj.ProcesorType__BaseBootFirm_FilePaths_Map__Map.Remove(processorType);
-                            moduleDetail_obj.ProcesorType__BaseBootFirm_FilePaths_Map__Map.Add(processorType, m_Category_Path_Map);
+                            moduleDetail_obj.ProcesorType__BaseBootFirm_FilePaths_Map__Map.Add(processorType, category_Path_Map);
                         }
                     }
                 }
@@ -922,55 +922,55 @@ namespace QuataTro.Util.Compare
                     {
                         if (ioPackObj.HardwareForm.Equals("H1A") || ioPackObj.HardwareForm.Equals("H2A"))
                         {
-                            m_Category_Path_Map = new Dictionary<string, string>();
+                            category_Path_Map = new Dictionary<string, string>();
                             if (lanModuleObj.GetBaseLoadPath(count) != null && lanModuleObj.GetBaseLoadPath(count).Trim().Length > 0)
                         {
-                                m_Category_Path_Map.Add(categories[0], lanModuleObj.GetBaseLoadPath(count));
+                                category_Path_Map.Add(categories[0], lanModuleObj.GetBaseLoadPath(count));
                             }
                             if (lanModuleObj.GetBootLoaderPath(count) != null && lanModuleObj.GetBootLoaderPath(count).Trim().Length > 0)
                             {
-                                m_Category_Path_Map.Add(categories[1], lanModuleObj.GetBootLoaderPath(count));
+                                category_Path_Map.Add(categories[1], lanModuleObj.GetBootLoaderPath(count));
                         }
                             if (lanModuleObj.GetFirmwarePath(count) != null && lanModuleObj.GetFirmwarePath(count).Trim().Length > 0)
                             {
-                                m_Category_Path_Map.Add(categories[2], lanModuleObj.GetFirmwarePath(count));
+                                category_Path_Map.Add(categories[2], lanModuleObj.GetFirmwarePath(count));
                             }
 
-                            if (m_Category_Path_Map == null || m_Category_Path_Map.Count == 0)
+                            if (category_Path_Map == null || category_Path_Map.Count == 0)
                         {
                                 count++;
                                 continue;
                             }
                            if (moduleDetail_obj.ProcesorType__BaseBootFirm_FilePaths_Map__Map.ContainsKey("BPPB") == false)
                             {
-                                moduleDetail_obj.ProcesorType__BaseBootFirm_FilePaths_Map__Map.Add("BPPB", m_Category_Path_Map);
+                                moduleDetail_obj.ProcesorType__BaseBootFirm_FilePaths_Map__Map.Add("BPPB", category_Path_Map);
                                 moduleDetail_obj.ProcessorTypes.Add("BPPB");
                             }
                         }
                         else if (ioPackObj.HardwareForm.Equals("H1B") || ioPackObj.HardwareForm.Equals("H2B"))
                         {
-                            m_Category_Path_Map = new Dictionary<string, string>();
+                            category_Path_Map = new Dictionary<string, string>();
                             if (lanModuleObj.GetBaseLoadPath(count) != null && lanModuleObj.GetBaseLoadPath(count).Trim().Length > 0)
                             {
-                                m_Category_Path_Map.Add(categories[0], lanModuleObj.GetBaseLoadPath(count));
+                                category_Path_Map.Add(categories[0], lanModuleObj.GetBaseLoadPath(count));
                             }
                             if (lanModuleObj.GetBootLoaderPath(count) != null && lanModuleObj.GetBootLoaderPath(count).Trim().Length > 0)
                             {
-                                m_Category_Path_Map.Add(categories[1], lanModuleObj.GetBootLoaderPath(count));
+                                category_Path_Map.Add(categories[1], lanModuleObj.GetBootLoaderPath(count));
                         }
                             if (lanModuleObj.GetFirmwarePath(count) != null && lanModuleObj.GetFirmwarePath(count).Trim().Length > 0)
                             {
-                                m_Category_Path_Map.Add(categories[2], lanModuleObj.GetFirmwarePath(count));
+                                category_Path_Map.Add(categories[2], lanModuleObj.GetFirmwarePath(count));
                             }
                             
-                            if (m_Category_Path_Map == null || m_Category_Path_Map.Count == 0)
+                            if (category_Path_Map == null || category_Path_Map.Count == 0)
                         {
                                 count++;
                                 continue;
                             }
                             if (moduleDetail_obj.ProcesorType__BaseBootFirm_FilePaths_Map__Map.ContainsKey("BPPC") == false)
                             {
-                                moduleDetail_obj.ProcesorType__BaseBootFirm_FilePaths_Map__Map.Add("BPPC", m_Category_Path_Map);
+                                moduleDetail_obj.ProcesorType__BaseBootFirm_FilePaths_Map__Map.Add("BPPC", category_Path_Map);
                                 moduleDetail_obj.ProcessorTypes.Add("BPPC");
                             }
                         }
