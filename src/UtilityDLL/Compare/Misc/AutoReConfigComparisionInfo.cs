@@ -530,8 +530,7 @@ namespace QuataTro.Util.Compare
                 {
                     if (packName.Equals(lanModule.IoPacks[halfOcIndex].HostName))
                     {
-                        string processorType = lanModule.AvailableHardwareForms[moduleEndWith].ProcessorType;
-                        return processorType;
+                        return lanModule.AvailableHardwareForms[moduleEndWith].ProcessorType;
                     }
                 }
             }
@@ -622,9 +621,7 @@ namespace QuataTro.Util.Compare
             {
                 if (module.ContainsVariableIo)
                 {
-                    TimeType varTimeSTamp = module.VariableIOClass1TimeStamp;
-                    uint var = varTimeSTamp.Seconds;
-                    strAppRev = var.ToString("X8");
+                    strAppRev = module.VariableIOClass1TimeStamp.Seconds.ToString("X8");
                 }
                 else
                 {
@@ -3817,12 +3814,7 @@ namespace QuataTro.Util.Compare
                             while (reader.MoveToNextAttribute()) // Read the attributes.
                             {
                                 //Reading the available processor
-                                string key = null;
-                                string value = null;
-
-                                key = reader.Name;
-                                value = reader.Value;
-                                resultantEntryWithAttribute.Add(key, value);
+                                resultantEntryWithAttribute.Add(reader.Name, reader.Value);
                             }
                             processorInformationCollection.Add(resultantEntryWithAttribute);
                         }
@@ -3874,9 +3866,7 @@ namespace QuataTro.Util.Compare
 
                         }
                     }
-                    int count = processorInformationCollection.Count;
-                    int retVal = count;
-                    return retVal;
+                    return processorInformationCollection.Count;
                 }
             }
             return 1;
@@ -3921,10 +3911,7 @@ namespace QuataTro.Util.Compare
             }
             catch (Exception ex)
             {
-                string msgFormat = ExceptionResources.ErrorReadingFromFile;
-                Exception innerException = ex;
-                object[] msgParams = { SourceFile };
-                throw new GEException(msgFormat, innerException, msgParams);
+                throw new GEException(ExceptionResources.ErrorReadingFromFile, ex, SourceFile);
             }
             finally
             {
