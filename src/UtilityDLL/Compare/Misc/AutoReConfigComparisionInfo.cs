@@ -145,7 +145,7 @@ namespace QuataTro.Util.Compare
                 //which has ac,oc module
                 foreach (string groupName in groupModuleDetailsFromDistIO.Keys)
                 {
-                    IList<ConfigModuleDetail> moduleInfoColl = groupModuleDetailsFromDistIO[groupName] as List<ConfigModuleDetail>;
+                    IList<ConfigModuleDetail> moduleInfoColl = groupModuleDetailsFromDistIO[groupName];
                     foreach (ConfigModuleDetail moduleInfo in moduleInfoColl)
                     {
                         //Check auto config capability only for oc and ac modules
@@ -521,7 +521,7 @@ namespace QuataTro.Util.Compare
         /// <returns></returns>
         private string GetProcessorTypeFromHardwareForm(string packName, string moduleEndWith)
         {
-            IList lanModulesInDist = ((IDevice)m_Device).DistributedIO.LanModules;
+            IList lanModulesInDist = m_Device.DistributedIO.LanModules;
             for (int moduleIndex = 0; moduleIndex < lanModulesInDist.Count; moduleIndex++)
             {
                 ILanModule lanModule = lanModulesInDist[moduleIndex] as ILanModule;
@@ -710,7 +710,7 @@ namespace QuataTro.Util.Compare
                     isTChannelPackFound = false;
                     //Created the differences results node for base, boot and firmware
                     pack_Node_Group = new CompareResultNode(groupName, CompareResult.Equal, CompareLevel.NoDiff, true);
-                    moduleListUnderGroup = groupName_ModuleDetail_FromDistIO_Dict[groupName] as List<ConfigModuleDetail>; //Collect the module under a group
+                    moduleListUnderGroup = groupName_ModuleDetail_FromDistIO_Dict[groupName]; //Collect the module under a group
 
                     //for base, boot and firmware
                     foreach (ConfigModuleDetail module in moduleListUnderGroup)
@@ -2125,7 +2125,7 @@ namespace QuataTro.Util.Compare
                     isRChannelPackFound = false;
                     //Created the differences results node for base, boot and firmware
                     pack_Node_Group = new CompareResultNode(groupName, CompareResult.Equal, CompareLevel.NoDiff, true);
-                    moduleListUnderGroup = groupName_ModuleDetail_FromDistIO_Dict[groupName] as List<ConfigModuleDetail>; //Collect the module under a group
+                    moduleListUnderGroup = groupName_ModuleDetail_FromDistIO_Dict[groupName]; //Collect the module under a group
 
                     //for base, boot and firmware
                     foreach (ConfigModuleDetail module in moduleListUnderGroup)
@@ -2619,7 +2619,7 @@ namespace QuataTro.Util.Compare
                     isSChannelPackFound = false;
                     //Created the differences results node for base, boot and firmware
                     pack_Node_Group = new CompareResultNode(groupName, CompareResult.Equal, CompareLevel.NoDiff, true);
-                    moduleListUnderGroup = groupName_ModuleDetail_FromDistIO_Dict[groupName] as List<ConfigModuleDetail>; //Collect the module under a group
+                    moduleListUnderGroup = groupName_ModuleDetail_FromDistIO_Dict[groupName]; //Collect the module under a group
 
                     //for base, boot and firmware
                     foreach (ConfigModuleDetail module in moduleListUnderGroup)
