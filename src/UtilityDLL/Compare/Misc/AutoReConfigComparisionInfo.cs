@@ -1048,9 +1048,9 @@ namespace QuataTro.Util.Compare
                                                 {
                                                     if (cntrlrChannelRManifestObj.Platforms.Length > 0)
                                                     {
-                                                        for (int totalPlaforms = 0; totalPlaforms < cntrlrChannelRManifestObj.Platforms.Length; totalPlaforms++)
+                                                        for (int platformIndex = 0; platformIndex < cntrlrChannelRManifestObj.Platforms.Length; platformIndex++)
                                                         {
-                                                            cntrlrIOPack_ChannelR = cntrlrChannelRManifestObj.Platforms[totalPlaforms].ModuleType;
+                                                            cntrlrIOPack_ChannelR = cntrlrChannelRManifestObj.Platforms[platformIndex].ModuleType;
                                                             if (locIOPack == cntrlrIOPack_ChannelR)
                                                             {
                                                                 cntrlrIOPack_ChannelR = UtilResources.AutoReconfigDiffPresentMsg;
@@ -1090,9 +1090,9 @@ namespace QuataTro.Util.Compare
                                                 {
                                                     if (cntrlrChannelSManifestObj.Platforms.Length > 0)
                                                     {
-                                                        for (int totalPlaforms = 0; totalPlaforms < cntrlrChannelSManifestObj.Platforms.Length; totalPlaforms++)
+                                                        for (int platformIndex = 0; platformIndex < cntrlrChannelSManifestObj.Platforms.Length; platformIndex++)
                                                         {
-                                                            cntrlrIOPack_ChannelS = cntrlrChannelSManifestObj.Platforms[totalPlaforms].ModuleType;
+                                                            cntrlrIOPack_ChannelS = cntrlrChannelSManifestObj.Platforms[platformIndex].ModuleType;
                                                             if (locIOPack == cntrlrIOPack_ChannelS)
                                                             {
                                                                 cntrlrIOPack_ChannelS = UtilResources.AutoReconfigDiffPresentMsg;
@@ -1132,9 +1132,9 @@ namespace QuataTro.Util.Compare
                                                 {
                                                     if (cntrlrChannelTManifestObj.Platforms.Length > 0)
                                                     {
-                                                        for (int totalPlaforms = 0; totalPlaforms < cntrlrChannelTManifestObj.Platforms.Length; totalPlaforms++)
+                                                        for (int platformIndex = 0; platformIndex < cntrlrChannelTManifestObj.Platforms.Length; platformIndex++)
                                                         {
-                                                            cntrlrIOPack_ChannelT = cntrlrChannelTManifestObj.Platforms[totalPlaforms].ModuleType;
+                                                            cntrlrIOPack_ChannelT = cntrlrChannelTManifestObj.Platforms[platformIndex].ModuleType;
                                                             if (locIOPack == cntrlrIOPack_ChannelT)
                                                             {
                                                                 cntrlrIOPack_ChannelT = UtilResources.AutoReconfigDiffPresentMsg;
@@ -2296,9 +2296,9 @@ namespace QuataTro.Util.Compare
                                                 {
                                                     if (cntrlrChannelRManifestObj.Platforms.Length > 0)
                                                     {
-                                                        for (int totalPlaforms = 0; totalPlaforms < cntrlrChannelRManifestObj.Platforms.Length; totalPlaforms++)
+                                                        for (int platformIndex = 0; platformIndex < cntrlrChannelRManifestObj.Platforms.Length; platformIndex++)
                                                         {
-                                                            cntrlrIOPack_ChannelR = cntrlrChannelRManifestObj.Platforms[totalPlaforms].ModuleType;
+                                                            cntrlrIOPack_ChannelR = cntrlrChannelRManifestObj.Platforms[platformIndex].ModuleType;
                                                             if (locIOPack == cntrlrIOPack_ChannelR)
                                                             {
                                                                 cntrlrIOPack_ChannelR = UtilResources.AutoReconfigDiffPresentMsg;
@@ -2870,9 +2870,9 @@ namespace QuataTro.Util.Compare
                                                 {
                                                     if (cntrlrChannelRManifestObj.Platforms.Length > 0)
                                                     {
-                                                        for (int totalPlaforms = 0; totalPlaforms < cntrlrChannelRManifestObj.Platforms.Length; totalPlaforms++)
+                                                        for (int platformIndex = 0; platformIndex < cntrlrChannelRManifestObj.Platforms.Length; platformIndex++)
                                                         {
-                                                            cntrlrIOPack_ChannelR = cntrlrChannelRManifestObj.Platforms[totalPlaforms].ModuleType;
+                                                            cntrlrIOPack_ChannelR = cntrlrChannelRManifestObj.Platforms[platformIndex].ModuleType;
                                                             if (locIOPack == cntrlrIOPack_ChannelR)
                                                             {
                                                                 cntrlrIOPack_ChannelR = UtilResources.AutoReconfigDiffPresentMsg;
@@ -2912,9 +2912,9 @@ namespace QuataTro.Util.Compare
                                                 {
                                                     if (cntrlrChannelSManifestObj.Platforms.Length > 0)
                                                     {
-                                                        for (int totalPlaforms = 0; totalPlaforms < cntrlrChannelSManifestObj.Platforms.Length; totalPlaforms++)
+                                                        for (int platformIndex = 0; platformIndex < cntrlrChannelSManifestObj.Platforms.Length; platformIndex++)
                                                         {
-                                                            cntrlrIOPack_ChannelS = cntrlrChannelSManifestObj.Platforms[totalPlaforms].ModuleType;
+                                                            cntrlrIOPack_ChannelS = cntrlrChannelSManifestObj.Platforms[platformIndex].ModuleType;
                                                             if (locIOPack == cntrlrIOPack_ChannelS)
                                                             {
                                                                 cntrlrIOPack_ChannelS = UtilResources.AutoReconfigDiffPresentMsg;
