@@ -3892,11 +3892,11 @@ namespace QuataTro.Util.Compare
                 }
 
                 z = new ZipFile(SourceFile);
-                java.util.Enumeration on = z.entries();
-                while (on.hasMoreElements())
+                java.util.Enumeration entries = z.entries();
+                while (entries.hasMoreElements())
                 {
-                    ZipEntry nn = (ZipEntry)on.nextElement();
-                    string fileName = nn.getName();
+                    ZipEntry entry = (ZipEntry)entries.nextElement();
+                    string fileName = entry.getName();
                     if (!fileName.EndsWith(".txt"))
                     {
                         string extFile = Path.GetFullPath(Path.Combine(DestinationFolder, fileName));
@@ -3905,7 +3905,7 @@ namespace QuataTro.Util.Compare
                             //entries that would land outside the destination folder are not extracted
                             continue;
                         }
-                        JavaZipUtils.WriteFileFromZipEntry(z, nn, extFile);
+                        JavaZipUtils.WriteFileFromZipEntry(z, entry, extFile);
                     }
                 }
             }
