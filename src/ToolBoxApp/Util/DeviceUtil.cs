@@ -33,11 +33,11 @@ namespace QuataTro.Util
 		public static string MakeLengthEqualTo(string str,float lengthInInches, Graphics dc, Font Fnt)
 		{
 			
-			GraphicsState ortigenalState = dc.Save();
+			GraphicsState originalState = dc.Save();
 			dc.PageUnit = GraphicsUnit.Inch;
 			dc.PageScale = 1.0f;
 			string retVal = MakeLengthEqualTo2(str ,lengthInInches , dc, Fnt);
-			dc.Restore(ortigenalState);
+			dc.Restore(originalState);
 			return retVal; 
 		}
 
@@ -51,14 +51,13 @@ namespace QuataTro.Util
 			ArrayList splitedStringList = new ArrayList(); 
 			ArrayList splitedWordList = new ArrayList(); 
 			ArrayList FinalList = new ArrayList(); 
-			GraphicsState ortigenalState = dc.Save();
+			GraphicsState originalState = dc.Save();
 			dc.PageUnit = GraphicsUnit.Inch;
 			dc.PageScale = 1.0f;
 			string TempString = StringToUsed.Trim();
 			float strLength = LineWidthInInches;
-			string M = TempString;
-			ArrayList D = new ArrayList(M.Split(new char[2]{'\r','\n'}));
-			foreach (string str in D) 
+			ArrayList splitLines = new ArrayList(TempString.Split(new char[2]{'\r','\n'}));
+			foreach (string str in splitLines) 
 			{
 				if (str != string.Empty)
 				{
@@ -115,7 +114,7 @@ namespace QuataTro.Util
 					resultList.Add(oneLine);
 				}
 			}
-			dc.Restore(ortigenalState);
+			dc.Restore(originalState);
 			return (string[])resultList.ToArray(typeof(string));
 			
 		}
@@ -287,11 +286,11 @@ namespace QuataTro.Util
 					{
 						if (withJack && pack.TBConnection != null && pack.TBConnection != string.Empty)
 						{
-							label = string.Format(UtilResources.IoPackCommonName1, Convert.ToChar((int)'R'+ioRank), pack.TBConnection);
+							label = string.Format(UtilResources.IoPackCommonName1, Convert.ToChar('R'+ioRank), pack.TBConnection);
 						}
 						else
 						{	//In VSPU's LAN_PackList, rack 0 is always ranked with an 'R'
-							label = string.Format(UtilResources.IoPackCommonName2, Convert.ToChar((int)'R'+ioRank));
+							label = string.Format(UtilResources.IoPackCommonName2, Convert.ToChar('R'+ioRank));
 						}
 					}
 					else //If for some reason the rank could not be found, use the Host Name as the label
@@ -343,8 +342,8 @@ namespace QuataTro.Util
 
 		public static int GetPackLogicalNum(IIoPack pack, ILanModule module)
 		{
-			CallaLix.CheckForNullArgument(pack, "pack");
-			CallaLix.CheckForNullArgument(module, "module");
+			GEException.CheckForNullArgument(pack, "pack");
+			GEException.CheckForNullArgument(module, "module");
 			int logicalNum = 0;
 			for(int i=0; i<module.IoPacks.Length; i++)
 			{
@@ -367,8 +366,8 @@ namespace QuataTro.Util
 		/// <returns></returns>
 		public static int PackProducerID(IIoPack pack, ILanModule module)
 		{
-			CallaLix.CheckForNullArgument(pack, "pack");
-			CallaLix.CheckForNullArgument(module, "module");
+			GEException.CheckForNullArgument(pack, "pack");
+			GEException.CheckForNullArgument(module, "module");
 			if (module != null && module.IoRedundancy == IoRedundancy.SystemSensing && DeviceUtil.GetPackLogicalNum(pack,module) == 2)
 			{
 				return module.ModuleId + 100;
@@ -390,8 +389,8 @@ namespace QuataTro.Util
 		/// empty string if error.</returns>
         public static string CreateUniqueModuleValue(IDistributedIO distributedIO, ILanModule module, IIoPack pack)
         {
-            CallaLix.CheckForNullArgument(distributedIO, "distributedIO");
-            CallaLix.CheckForNullArgument(module, "module");
+            GEException.CheckForNullArgument(distributedIO, "distributedIO");
+            GEException.CheckForNullArgument(module, "module");
 			/* The idea is to check the existing I/O Pack Locations and TB Attachment points to make sure we
 			 * don't generate a location that is too close for comfort for automatically created I/O Packs. 
 			 * For instance, ifthere are alreadyan I/O Pack with an S101 address, a new pack on rack 1 would try
@@ -549,7 +548,7 @@ namespace QuataTro.Util
 				}
 				catch(System.IO.FileNotFoundException fne)
 				{
-                    throw new CallaLix(ExceptionResources.ProductVersionNotInstalled, 
+                    throw new GEException(ExceptionResources.ProductVersionNotInstalled, 
                         fne, ComponentType.MarkVIe, version);
 				}
 				Type[] typeArray = ass.GetTypes();
@@ -597,7 +596,7 @@ namespace QuataTro.Util
             }
             catch (System.IO.FileNotFoundException)
             {
-                CallaLix ge = new CallaLix(
+                GEException ge = new GEException(
                     ExceptionResources.ProductVersionNotInstalled,
                     new object[]{ComponentType.MarkVIe, version});
                 ge.UserData = ComponentType.MarkVIe + "|" + version + "| ";
@@ -655,7 +654,7 @@ namespace QuataTro.Util
 				}
 				catch(System.IO.FileNotFoundException fne)
 				{
-                    throw new CallaLix(ExceptionResources.ProductVersionNotInstalled, 
+                    throw new GEException(ExceptionResources.ProductVersionNotInstalled, 
                         fne, ComponentType.MarkVIe, version);
 				}
 				Type[] typeArray = ass.GetTypes();

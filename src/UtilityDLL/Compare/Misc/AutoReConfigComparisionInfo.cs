@@ -145,7 +145,7 @@ namespace QuataTro.Util.Compare
                 //which has ac,oc module
                 foreach (string groupName in groupModuleDetailsFromDistIO.Keys)
                 {
-                    IList<ConfigModuleDetail> moduleInfoColl = groupModuleDetailsFromDistIO[groupName] as List<ConfigModuleDetail>;
+                    IList<ConfigModuleDetail> moduleInfoColl = groupModuleDetailsFromDistIO[groupName];
                     foreach (ConfigModuleDetail moduleInfo in moduleInfoColl)
                     {
                         //Check auto config capability only for oc and ac modules
@@ -521,7 +521,7 @@ namespace QuataTro.Util.Compare
         /// <returns></returns>
         private string GetProcessorTypeFromHardwareForm(string packName, string moduleEndWith)
         {
-            IList lanModulesInDist = ((IDevice)m_Device).DistributedIO.LanModules;
+            IList lanModulesInDist = m_Device.DistributedIO.LanModules;
             for (int moduleIndex = 0; moduleIndex < lanModulesInDist.Count; moduleIndex++)
             {
                 ILanModule lanModule = lanModulesInDist[moduleIndex] as ILanModule;
@@ -530,8 +530,7 @@ namespace QuataTro.Util.Compare
                 {
                     if (packName.Equals(lanModule.IoPacks[halfOcIndex].HostName))
                     {
-                        string processorType = lanModule.AvailableHardwareForms[moduleEndWith].ProcessorType;
-                        return processorType;
+                        return lanModule.AvailableHardwareForms[moduleEndWith].ProcessorType;
                     }
                 }
             }
@@ -622,9 +621,7 @@ namespace QuataTro.Util.Compare
             {
                 if (module.ContainsVariableIo)
                 {
-                    TimeType varTimeSTamp = module.VariableIOClass1TimeStamp;
-                    uint var = varTimeSTamp.Seconds;
-                    strAppRev = var.ToString("X8");
+                    strAppRev = module.VariableIOClass1TimeStamp.Seconds.ToString("X8");
                 }
                 else
                 {
@@ -713,7 +710,7 @@ namespace QuataTro.Util.Compare
                     isTChannelPackFound = false;
                     //Created the differences results node for base, boot and firmware
                     pack_Node_Group = new CompareResultNode(groupName, CompareResult.Equal, CompareLevel.NoDiff, true);
-                    moduleListUnderGroup = groupName_ModuleDetail_FromDistIO_Dict[groupName] as List<ConfigModuleDetail>; //Collect the module under a group
+                    moduleListUnderGroup = groupName_ModuleDetail_FromDistIO_Dict[groupName]; //Collect the module under a group
 
                     //for base, boot and firmware
                     foreach (ConfigModuleDetail module in moduleListUnderGroup)
@@ -1051,9 +1048,9 @@ namespace QuataTro.Util.Compare
                                                 {
                                                     if (cntrlrChannelRManifestObj.Platforms.Length > 0)
                                                     {
-                                                        for (int totalPlaforms = 0; totalPlaforms < cntrlrChannelRManifestObj.Platforms.Length; totalPlaforms++)
+                                                        for (int platformIndex = 0; platformIndex < cntrlrChannelRManifestObj.Platforms.Length; platformIndex++)
                                                         {
-                                                            cntrlrIOPack_ChannelR = cntrlrChannelRManifestObj.Platforms[totalPlaforms].ModuleType;
+                                                            cntrlrIOPack_ChannelR = cntrlrChannelRManifestObj.Platforms[platformIndex].ModuleType;
                                                             if (locIOPack == cntrlrIOPack_ChannelR)
                                                             {
                                                                 cntrlrIOPack_ChannelR = UtilResources.AutoReconfigDiffPresentMsg;
@@ -1093,9 +1090,9 @@ namespace QuataTro.Util.Compare
                                                 {
                                                     if (cntrlrChannelSManifestObj.Platforms.Length > 0)
                                                     {
-                                                        for (int totalPlaforms = 0; totalPlaforms < cntrlrChannelSManifestObj.Platforms.Length; totalPlaforms++)
+                                                        for (int platformIndex = 0; platformIndex < cntrlrChannelSManifestObj.Platforms.Length; platformIndex++)
                                                         {
-                                                            cntrlrIOPack_ChannelS = cntrlrChannelSManifestObj.Platforms[totalPlaforms].ModuleType;
+                                                            cntrlrIOPack_ChannelS = cntrlrChannelSManifestObj.Platforms[platformIndex].ModuleType;
                                                             if (locIOPack == cntrlrIOPack_ChannelS)
                                                             {
                                                                 cntrlrIOPack_ChannelS = UtilResources.AutoReconfigDiffPresentMsg;
@@ -1135,9 +1132,9 @@ namespace QuataTro.Util.Compare
                                                 {
                                                     if (cntrlrChannelTManifestObj.Platforms.Length > 0)
                                                     {
-                                                        for (int totalPlaforms = 0; totalPlaforms < cntrlrChannelTManifestObj.Platforms.Length; totalPlaforms++)
+                                                        for (int platformIndex = 0; platformIndex < cntrlrChannelTManifestObj.Platforms.Length; platformIndex++)
                                                         {
-                                                            cntrlrIOPack_ChannelT = cntrlrChannelTManifestObj.Platforms[totalPlaforms].ModuleType;
+                                                            cntrlrIOPack_ChannelT = cntrlrChannelTManifestObj.Platforms[platformIndex].ModuleType;
                                                             if (locIOPack == cntrlrIOPack_ChannelT)
                                                             {
                                                                 cntrlrIOPack_ChannelT = UtilResources.AutoReconfigDiffPresentMsg;
@@ -2128,7 +2125,7 @@ namespace QuataTro.Util.Compare
                     isRChannelPackFound = false;
                     //Created the differences results node for base, boot and firmware
                     pack_Node_Group = new CompareResultNode(groupName, CompareResult.Equal, CompareLevel.NoDiff, true);
-                    moduleListUnderGroup = groupName_ModuleDetail_FromDistIO_Dict[groupName] as List<ConfigModuleDetail>; //Collect the module under a group
+                    moduleListUnderGroup = groupName_ModuleDetail_FromDistIO_Dict[groupName]; //Collect the module under a group
 
                     //for base, boot and firmware
                     foreach (ConfigModuleDetail module in moduleListUnderGroup)
@@ -2299,9 +2296,9 @@ namespace QuataTro.Util.Compare
                                                 {
                                                     if (cntrlrChannelRManifestObj.Platforms.Length > 0)
                                                     {
-                                                        for (int totalPlaforms = 0; totalPlaforms < cntrlrChannelRManifestObj.Platforms.Length; totalPlaforms++)
+                                                        for (int platformIndex = 0; platformIndex < cntrlrChannelRManifestObj.Platforms.Length; platformIndex++)
                                                         {
-                                                            cntrlrIOPack_ChannelR = cntrlrChannelRManifestObj.Platforms[totalPlaforms].ModuleType;
+                                                            cntrlrIOPack_ChannelR = cntrlrChannelRManifestObj.Platforms[platformIndex].ModuleType;
                                                             if (locIOPack == cntrlrIOPack_ChannelR)
                                                             {
                                                                 cntrlrIOPack_ChannelR = UtilResources.AutoReconfigDiffPresentMsg;
@@ -2622,7 +2619,7 @@ namespace QuataTro.Util.Compare
                     isSChannelPackFound = false;
                     //Created the differences results node for base, boot and firmware
                     pack_Node_Group = new CompareResultNode(groupName, CompareResult.Equal, CompareLevel.NoDiff, true);
-                    moduleListUnderGroup = groupName_ModuleDetail_FromDistIO_Dict[groupName] as List<ConfigModuleDetail>; //Collect the module under a group
+                    moduleListUnderGroup = groupName_ModuleDetail_FromDistIO_Dict[groupName]; //Collect the module under a group
 
                     //for base, boot and firmware
                     foreach (ConfigModuleDetail module in moduleListUnderGroup)
@@ -2873,9 +2870,9 @@ namespace QuataTro.Util.Compare
                                                 {
                                                     if (cntrlrChannelRManifestObj.Platforms.Length > 0)
                                                     {
-                                                        for (int totalPlaforms = 0; totalPlaforms < cntrlrChannelRManifestObj.Platforms.Length; totalPlaforms++)
+                                                        for (int platformIndex = 0; platformIndex < cntrlrChannelRManifestObj.Platforms.Length; platformIndex++)
                                                         {
-                                                            cntrlrIOPack_ChannelR = cntrlrChannelRManifestObj.Platforms[totalPlaforms].ModuleType;
+                                                            cntrlrIOPack_ChannelR = cntrlrChannelRManifestObj.Platforms[platformIndex].ModuleType;
                                                             if (locIOPack == cntrlrIOPack_ChannelR)
                                                             {
                                                                 cntrlrIOPack_ChannelR = UtilResources.AutoReconfigDiffPresentMsg;
@@ -2915,9 +2912,9 @@ namespace QuataTro.Util.Compare
                                                 {
                                                     if (cntrlrChannelSManifestObj.Platforms.Length > 0)
                                                     {
-                                                        for (int totalPlaforms = 0; totalPlaforms < cntrlrChannelSManifestObj.Platforms.Length; totalPlaforms++)
+                                                        for (int platformIndex = 0; platformIndex < cntrlrChannelSManifestObj.Platforms.Length; platformIndex++)
                                                         {
-                                                            cntrlrIOPack_ChannelS = cntrlrChannelSManifestObj.Platforms[totalPlaforms].ModuleType;
+                                                            cntrlrIOPack_ChannelS = cntrlrChannelSManifestObj.Platforms[platformIndex].ModuleType;
                                                             if (locIOPack == cntrlrIOPack_ChannelS)
                                                             {
                                                                 cntrlrIOPack_ChannelS = UtilResources.AutoReconfigDiffPresentMsg;
@@ -3817,12 +3814,7 @@ namespace QuataTro.Util.Compare
                             while (reader.MoveToNextAttribute()) // Read the attributes.
                             {
                                 //Reading the available processor
-                                string key = null;
-                                string value = null;
-
-                                key = reader.Name;
-                                value = reader.Value;
-                                resultantEntryWithAttribute.Add(key, value);
+                                resultantEntryWithAttribute.Add(reader.Name, reader.Value);
                             }
                             processorInformationCollection.Add(resultantEntryWithAttribute);
                         }
@@ -3874,9 +3866,7 @@ namespace QuataTro.Util.Compare
 
                         }
                     }
-                    int count = processorInformationCollection.Count;
-                    int retVal = count;
-                    return retVal;
+                    return processorInformationCollection.Count;
                 }
             }
             return 1;
@@ -3902,11 +3892,11 @@ namespace QuataTro.Util.Compare
                 }
 
                 z = new ZipFile(SourceFile);
-                java.util.Enumeration on = z.entries();
-                while (on.hasMoreElements())
+                java.util.Enumeration entries = z.entries();
+                while (entries.hasMoreElements())
                 {
-                    ZipEntry nn = (ZipEntry)on.nextElement();
-                    string fileName = nn.getName();
+                    ZipEntry entry = (ZipEntry)entries.nextElement();
+                    string fileName = entry.getName();
                     if (!fileName.EndsWith(".txt"))
                     {
                         string extFile = Path.GetFullPath(Path.Combine(DestinationFolder, fileName));
@@ -3915,16 +3905,13 @@ namespace QuataTro.Util.Compare
                             //entries that would land outside the destination folder are not extracted
                             continue;
                         }
-                        JavaZipUtils.WriteFileFromZipEntry(z, nn, extFile);
+                        JavaZipUtils.WriteFileFromZipEntry(z, entry, extFile);
                     }
                 }
             }
             catch (Exception ex)
             {
-                string msgFormat = ExceptionResources.ErrorReadingFromFile;
-                Exception innerException = ex;
-                object[] msgParams = { SourceFile };
-                throw new GEException(msgFormat, innerException, msgParams);
+                throw new GEException(ExceptionResources.ErrorReadingFromFile, ex, SourceFile);
             }
             finally
             {
