@@ -362,7 +362,7 @@ namespace QuataTro.Util.Compare
                 }
             }
 
-            IDictionaryEnumerator col1e = (IDictionaryEnumerator)col1.GetEnumerator();
+            IDictionaryEnumerator col1e = col1.GetEnumerator();
 
             while (col1e.MoveNext())
             {
@@ -421,7 +421,7 @@ namespace QuataTro.Util.Compare
                 }
             }
 
-            IDictionaryEnumerator col2e = (IDictionaryEnumerator)col2.GetEnumerator();
+            IDictionaryEnumerator col2e = col2.GetEnumerator();
             col2e.Reset();
             while (col2e.MoveNext())
             {
@@ -667,7 +667,7 @@ namespace QuataTro.Util.Compare
                 }
             }
 
-            IDictionaryEnumerator col1e = (IDictionaryEnumerator)col1.GetEnumerator();
+            IDictionaryEnumerator col1e = col1.GetEnumerator();
 
             while (col1e.MoveNext())
             {
@@ -755,7 +755,7 @@ namespace QuataTro.Util.Compare
                 }
             }
 
-            IDictionaryEnumerator col2e = (IDictionaryEnumerator)col2.GetEnumerator();
+            IDictionaryEnumerator col2e = col2.GetEnumerator();
             col2e.Reset();
             while (col2e.MoveNext())
             {

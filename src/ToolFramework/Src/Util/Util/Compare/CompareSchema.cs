@@ -144,9 +144,8 @@ namespace QuataTro.Util.Compare
 				nCnt++;
 			}
 			System.Array.Sort(sIfaces,comps);
-			foreach(System.Object obj in comps)
+			foreach(CompareSchemaInterface iface in comps)
 			{
-				CompareSchemaInterface iface = obj as CompareSchemaInterface;
 				writer.WriteStartElement("CompareSchemaInterface");
 				iface.ExportXml(writer);
 				writer.WriteEndElement();
