@@ -159,7 +159,6 @@ namespace QuataTro.Util.Compare
                 return;
             }
             System.Type rootType1 = root1.GetType();
-            System.Type rootType2 = root2.GetType();
 
             System.Type[] ifaceList = rootType1.GetInterfaces();
             foreach (System.Type iface in ifaceList)
@@ -167,7 +166,6 @@ namespace QuataTro.Util.Compare
                 if (schema.Interfaces.Contains(iface.FullName))
                 {
                     CompareSchemaInterface ifSchema = schema.GetInterfaceCompareSettings(iface.FullName) as CompareSchemaInterface;
-                    CompareMethod method = ifSchema.InterfaceMethod;
                     if (ifSchema.InterfaceMethod==CompareMethod.SubCompare || ifSchema.InterfaceMethod == CompareMethod.SubCollectionCompare)
                     {
                         CompareInterface(results, iface, schema, ifSchema, root1, root2);

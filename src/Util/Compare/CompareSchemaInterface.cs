@@ -39,8 +39,7 @@ namespace QuataTro.Util.Compare
 		{
 			if(m_Properties.ContainsKey(sProperty))
 			{
-				ICompareSchemaProperty iSchemaProperty = m_Properties[sProperty] as ICompareSchemaProperty;
-				return iSchemaProperty;
+				return m_Properties[sProperty] as ICompareSchemaProperty;
 			}
 			return null;
 		}

@@ -38,8 +38,7 @@ namespace QuataTro.Util.Compare
 		{
 			if(m_Interfaces.Contains(sInterface))
 			{
-				ICompareSchemaInterface iSchemaInterface = m_Interfaces[sInterface] as ICompareSchemaInterface;
-				return iSchemaInterface;
+				return m_Interfaces[sInterface] as ICompareSchemaInterface;
 			}
 			return null;
 		}
