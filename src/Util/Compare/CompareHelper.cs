@@ -159,7 +159,6 @@ namespace QuataTro.Util.Compare
                 return;
             }
             System.Type rootType1 = root1.GetType();
-            System.Type rootType2 = root2.GetType();
 
             System.Type[] ifaceList = rootType1.GetInterfaces();
             foreach (System.Type iface in ifaceList)
@@ -167,7 +166,6 @@ namespace QuataTro.Util.Compare
                 if (schema.Interfaces.Contains(iface.FullName))
                 {
                     CompareSchemaInterface ifSchema = schema.GetInterfaceCompareSettings(iface.FullName) as CompareSchemaInterface;
-                    CompareMethod method = ifSchema.InterfaceMethod;
                     if (ifSchema.InterfaceMethod==CompareMethod.SubCompare || ifSchema.InterfaceMethod == CompareMethod.SubCollectionCompare)
                     {
                         CompareInterface(results, iface, schema, ifSchema, root1, root2);
@@ -362,7 +360,7 @@ namespace QuataTro.Util.Compare
                 }
             }
 
-            IDictionaryEnumerator col1e = (IDictionaryEnumerator)col1.GetEnumerator();
+            IDictionaryEnumerator col1e = col1.GetEnumerator();
 
             while (col1e.MoveNext())
             {
@@ -421,7 +419,7 @@ namespace QuataTro.Util.Compare
                 }
             }
 
-            IDictionaryEnumerator col2e = (IDictionaryEnumerator)col2.GetEnumerator();
+            IDictionaryEnumerator col2e = col2.GetEnumerator();
             col2e.Reset();
             while (col2e.MoveNext())
             {
@@ -667,7 +665,7 @@ namespace QuataTro.Util.Compare
                 }
             }
 
-            IDictionaryEnumerator col1e = (IDictionaryEnumerator)col1.GetEnumerator();
+            IDictionaryEnumerator col1e = col1.GetEnumerator();
 
             while (col1e.MoveNext())
             {
@@ -755,7 +753,7 @@ namespace QuataTro.Util.Compare
                 }
             }
 
-            IDictionaryEnumerator col2e = (IDictionaryEnumerator)col2.GetEnumerator();
+            IDictionaryEnumerator col2e = col2.GetEnumerator();
             col2e.Reset();
             while (col2e.MoveNext())
             {

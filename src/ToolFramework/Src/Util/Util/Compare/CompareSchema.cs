@@ -38,8 +38,7 @@ namespace QuataTro.Util.Compare
 		{
 			if(m_Interfaces.Contains(sInterface))
 			{
-				ICompareSchemaInterface iSchemaInterface = m_Interfaces[sInterface] as ICompareSchemaInterface;
-				return iSchemaInterface;
+				return m_Interfaces[sInterface] as ICompareSchemaInterface;
 			}
 			return null;
 		}
@@ -144,9 +143,8 @@ namespace QuataTro.Util.Compare
 				nCnt++;
 			}
 			System.Array.Sort(sIfaces,comps);
-			foreach(System.Object obj in comps)
+			foreach(CompareSchemaInterface iface in comps)
 			{
-				CompareSchemaInterface iface = obj as CompareSchemaInterface;
 				writer.WriteStartElement("CompareSchemaInterface");
 				iface.ExportXml(writer);
 				writer.WriteEndElement();
